@@ -1,0 +1,28 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class DateTimeSerializable : ISerializationCallbackReceiver
+{
+
+    public DateTime value;
+
+    [SerializeField]
+    string serialized_value;
+
+    public DateTimeSerializable() { }
+    public DateTimeSerializable(DateTime v)
+    {
+        value = v;
+    }
+
+    public void OnAfterDeserialize()
+    {
+        value = DateTime.Parse(serialized_value);
+    }
+
+    public void OnBeforeSerialize()
+    {
+        serialized_value = value.ToString();
+    }
+}

@@ -1,0 +1,41 @@
+using Core;
+using UnityEngine;
+
+public class PerkTutorial : TutorialTip
+{
+    [SerializeField]
+    Transform hover;
+    SkillButton button;
+
+    HoverTween tween;
+
+    private void OnEnable()
+    {
+        if (button != null) button.controls.on_click.add(finish);
+        if (tween != null)
+        {
+            hover.SetParent(tween.targets[0]);
+            hover.transform.localPosition = Vector2.zero;
+        }
+
+        Layer.main.pause(true);
+    }
+
+    private void OnDisable()
+    {
+        if (button != null) button.controls.on_click.remove(finish);
+        Layer.main.pause(false);
+    }
+    public override bool is_ready()
+    {
+        button = GM.scene.gui.skill_panel.get_button(0);
+        bool ret = button != null && button.can_purchase();
+        if (ret) tween = button.GetComponent<HoverTween>();
+        return ret;
+    }
+    public override void finish()
+    {
+        hover.transform.SetParent(transform);
+        base.finish();
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Read-Only property attribute
+/// </summary>
+public class ReadOnlyAttribute : PropertyAttribute
+{ }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ScriptableObjectArray<T> where T : ScriptableObject
+{
+    public T[] data;
+}

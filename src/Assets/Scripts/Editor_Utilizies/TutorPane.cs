@@ -1,0 +1,11 @@
+using UnityEngine;
+public class TutorPane : MonoBehaviour
+{
+    [SerializeField]
+    TutorialTip tutor;
+
+    private void OnMouseDown()
+    {
+        tutor.finish();
+    }
+}

@@ -1,0 +1,24 @@
+using System.Text;
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Modifiers/AchievmentDamageModifier")]
+public class AchievmentDamageModifier : ParameterModifier {
+
+	public override string get_tag() {
+		return "achievment_damage";
+	}
+
+	public override void append_description(StringBuilder string_builder) {
+		string_builder.AppendFormat(description.value, modifier.value);
+	}
+
+	public override void apply_modifier() {
+		if (can_be_applied) {
+			GM.achievment_damage.add_additive_mod(modifier);
+		}
+	}
+	public override void discard_modifier() {
+		modifier.disable();
+	}
+
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Text;
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Modifiers/AutocastModifier")]
+public class AutocastModifier : ParameterModifier {
+	[NonSerialized]
+	private bool applied;
+
+	public override string get_tag() {
+		return "autocast";
+	}
+
+	protected override void OnEnable() {
+		base.OnEnable();
+		applied = false;
+	}
+
+	public override void append_description(StringBuilder string_builder) {
+		string_builder.AppendFormat(description.value);
+	}
+
+	public override void apply_modifier() {
+		if (!applied && can_be_applied) {
+			GM.autocast += 1;
+			applied = true;
+		}
+	}
+	public override void discard_modifier() {
+		if (applied) {
+			GM.autocast -= 1;
+			applied = false;
+		}
+	}
+
+}

@@ -1,0 +1,34 @@
+using System.Text;
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Modifiers/CoinChanceModifier")]
+public class CoinChanceModifier : ParameterModifier {
+	[SerializeField]
+	private bool additive;
+
+	public override string get_tag() {
+		return additive ? "coin_chance_add" : "coin_chance_mult";
+	}
+
+	public override void append_description(StringBuilder string_builder) {
+		if (additive) {
+			string_builder.AppendFormat(description.value, modifier.value);
+		} else {
+			string_builder.AppendFormat(description.value, modifier.value - 1d);
+		}
+	}
+
+	public override void apply_modifier() {
+		if (can_be_applied) {
+			if (additive) {
+				GM.coin_chance.add_additive_mod(modifier);
+			} else {
+				GM.coin_chance.add_multiplicative_mod(modifier);
+			}
+		}
+	}
+	public override void discard_modifier() {
+		modifier.disable();
+	}
+
+}

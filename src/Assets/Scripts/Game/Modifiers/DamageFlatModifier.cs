@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DamageFlatModifier : MonoBehaviour {
+    void Start() { }
+
+    void Update() { }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PickMagnet : MonoBehaviour {
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,8 @@
+namespace Localization {
+    public class Warper<T> {
+        public T value;
+        public Warper(T _value) {
+            value = _value;
+        }
+    }
+}

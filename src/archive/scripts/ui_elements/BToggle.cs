@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class BToggle : MonoBehaviour 
+{
+    void Start()
+    {
+        
+    }
+    
+    void Update()
+    {
+        
+    }
+}
