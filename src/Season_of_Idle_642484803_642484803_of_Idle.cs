@@ -174,7 +174,7 @@ public class Buff : Item<BuffModel>, ICustomBehavior
 			mods[i].apply_modifier();
 
 		is_active = true;
-		Core.add(this);
+		Core.Updater.add(this);
 	}
 
 	public void disable()

@@ -352,7 +352,7 @@ public class Unit : CustomBehaviour
         {
             play_animation(ATTACK_ANIM);
             invoker.add(new PreciseInvokeMethod(attacks_time[0], on_attack, timeline));
-            attack_cd.start();
+            attack_cd.start(0);
         }
     }
 

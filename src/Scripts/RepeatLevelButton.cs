@@ -13,7 +13,7 @@ public class RepeatLevelButton : SettingsToggle
     {
         base.update_toggle();
 
-        icon.renderer.sharedMaterial = GM.data.config.repeat_level ?
+        icon.get_renderer().sharedMaterial = GM.data.config.repeat_level ?
             GM.parameters.sprite_material : GM.parameters.greyscale;
     }
 

@@ -49,9 +49,9 @@ public class SFXButton : SettingsToggle
             s = sfx_icon;
         }
 
-        icon.renderer.sprite = s;
+        icon.get_renderer().sprite = s;
 
-        icon.renderer.sharedMaterial = t ? GM.parameters.sprite_material : GM.parameters.greyscale;
+        icon.get_renderer().sharedMaterial = t ? GM.parameters.sprite_material : GM.parameters.greyscale;
 
         disabled_icon.enabled = !t;
     }

@@ -94,7 +94,7 @@ public class ShopWindowButton : MonoBehaviour
 
         if(model.can_get())
         {
-            icon.renderer.sharedMaterial = GM.parameters.sprite_material;
+            icon.get_renderer().sharedMaterial = GM.parameters.sprite_material;
 
             cost.gameObject.SetActive(true);
 
@@ -102,7 +102,7 @@ public class ShopWindowButton : MonoBehaviour
         }
         else
         {
-            icon.renderer.sharedMaterial = GM.parameters.greyscale;
+            icon.get_renderer().sharedMaterial = GM.parameters.greyscale;
 
             cost.gameObject.SetActive(false);
         }
@@ -111,7 +111,7 @@ public class ShopWindowButton : MonoBehaviour
     void setup()
     {
         back.SetActive(true);
-        icon.renderer.sprite = model.get_icon();
+        icon.get_renderer().sprite = model.get_icon();
         
         if(model.premiom)
         {

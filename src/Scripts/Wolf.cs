@@ -55,7 +55,7 @@ public class Wolf : CustomBehaviour
         attack_time = attack_frame / anim_samples;
         is_dead = false;
         start_attack();
-        Core.add(this);
+        Core.Updater.add(this);
         on_slot_changed(0);
     }
 

@@ -71,7 +71,7 @@ public class StealingRune : RuneModel
                         controller.charges = 0;
                         var monsters = GM.scene.spawner.get_monsters();
                         for (var i = 0; i < monsters.Count; ++i) {
-                                var coin = GM.drop.coin(monsters[i].get_aim_point(0), Numbers.coin_value(), 1.0f);
+                                GM.drop.coin(monsters[i].get_aim_point(0), Numbers.coin_value(), 1.0f);
                         }
                         return true;
                 }

@@ -75,6 +75,6 @@ public class Bestiary : MonoBehaviour
         {
             rows += 1;
         }
-        list.change_count(rows, scroll_to_current: false); 
+        list.change_count(rows, false); 
     }
 }

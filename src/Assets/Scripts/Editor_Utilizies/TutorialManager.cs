@@ -11,7 +11,7 @@ public class TutorialManager : MonoBehaviour
     {
         for (int i = 0; i < tutorials.Length; i++) tutorials[i].gameObject.SetActive(false);
 
-        if ((GM.data.tutorial_index == 0) && (GM.data.level.max > 2 || GM.data.resets > 0))
+        if ((GM.data.tutorial_index == 0) && (GM.data.level.get_max() > 2 || GM.data.resets > 0))
             index = int.MaxValue;
         else
             index = GM.data.tutorial_index;

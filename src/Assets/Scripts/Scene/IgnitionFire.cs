@@ -55,7 +55,7 @@ public class IgnitionFire : CustomBehaviour {
         tick_cd.update( timeline.delta_time );
 
         if ( tick_cd.is_ready ) {
-            tick_cd.start();
+            tick_cd.start(0);
             for ( int i = units.Count - 1; i > -1; i-- ) {
                 if ( Unit.is_interactable( units[i] ) && units[i].overlap_depth( position, scaled_width ) ) {
                     units[i].take_damage( GM.get_damage( damage, 1, 0 ) );

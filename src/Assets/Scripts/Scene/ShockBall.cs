@@ -48,7 +48,7 @@ public class ShockBall : CustomBehaviour {
                     target.reduce_speed( slow_value );
                     on_hit( this, target );
                     GM.sounds.play( hit_snd );
-                    hit_rate.start();
+                    hit_rate.start(0);
                 }
                 transform.position = position;
             } else {

@@ -37,7 +37,7 @@ public class ParameterTextOutput : CustomBehaviour {
 			last_value			= value;
 			value_field.text	= convert_to_text(value);
 		}
-		update_rate.start();
+		update_rate.start(0);
 	}
 
 	public void set_color (Color color) {

@@ -4,7 +4,7 @@ using UnityEngine;
 public class SkillButton : MonoBehaviour {
    
 	[SerializeField]
-	TouchControls	controls;
+	public TouchControls	controls;
 	[SerializeField]
 	BoundedIcon		icon;
 	[SerializeField]

@@ -146,8 +146,8 @@ public class BasicAttack : AbilityCore
     }
 
     void on_slot_changed(int slot) {
-        if (slot == (int)Inventory.Slot.weapon) {
-            Equipment equipment = GM.data.inventory.get_slot_item((int)Inventory.Slot.weapon);
+        if (slot == InventorySave.weapon_slot) {
+            Equipment equipment = GM.data.inventory.get_slot_item(InventorySave.weapon_slot);
             if (equipment != null) {
                 select_weapon_model(equipment.model.get_weapon_model());
             } else {

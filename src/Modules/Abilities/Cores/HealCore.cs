@@ -43,7 +43,7 @@ public class HealCore : AbilityCore
         base.update_frame();
         passive_cooldown.update(controller.timeline.delta_time);
         if (GM.data.skills.has(golden.tid) && passive_cooldown.is_ready) {
-            passive_cooldown.start();
+            passive_cooldown.start(0);
             GM.data.hp.heal(passive_heal);
         }
         GM.full_heal_damage = GM.data.hp.is_full ? damage : 1;

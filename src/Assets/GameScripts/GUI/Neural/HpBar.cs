@@ -17,7 +17,7 @@ public class HpBar : Scale, ICustomBehavior
 
     private void Awake()
     {
-        Core.add(this);
+        Core.Updater.add(this);
         exists = true;
     }
 

@@ -46,7 +46,7 @@ public class TremorsCore : AbilityCore
         if (controller.cooldown.is_ready && controller.duration.is_ready && has_ult)
         {
             controller.cooldown.start(GM.cdr.value);
-            controller.duration.start();
+            controller.duration.start(0);
             ult_rate.reset();
             ult_active = true;
             return true;

@@ -95,7 +95,7 @@ public class VengenceCore : AbilityCore
 
             if (controller.cooldown.time > 0)
             {
-                controller.cooldown.start();
+                controller.cooldown.start(0);
             }
         }
     }

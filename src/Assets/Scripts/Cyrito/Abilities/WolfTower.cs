@@ -129,7 +129,7 @@ public class WolfTower : AbilityCore
         if (has_ult && controller.cooldown.is_ready) 
         {
             controller.cooldown.start(GM.cdr.value);
-            controller.duration.start();
+            controller.duration.start(0);
             ult_active = true;
             set_attack_speed();
             return true;

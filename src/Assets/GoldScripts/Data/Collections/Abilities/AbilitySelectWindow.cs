@@ -93,7 +93,7 @@ public class AbilitySelectWindow : Window, IOnSceneUnload
             rows_count += 1;
         }        
 
-        list.change_count(rows_count, scroll_to_current: false);
+        list.change_count(rows_count, false);
     }
 
     public Ability get_available_ability(int index)

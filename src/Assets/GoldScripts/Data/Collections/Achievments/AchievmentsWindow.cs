@@ -86,7 +86,7 @@ public class AchievmentsWindow : Window, IOnSceneUnload
         {
             rows_count += 1;
         }
-        list.change_count(rows_count, scroll_to_current: true);
+        list.change_count(rows_count, true);
     }
 
     private bool filter(AchievmentModel model)

@@ -135,13 +135,13 @@ public class EggTierButton : ModelPurchaseBtn
         tip.start_building(5);
         tip.add_header(model.get_local_name(), GM.parameters.achievment_color);
         tip.space(0.2f);
-        tip.add_text(model.get_description());
+        tip.add_text(model.get_description(), Color.white);
         tip.space(0.1f);
-        tip.add_text(string.Format(bond_str.value, bond));
-        tip.add_text(bond_info.value);
+        tip.add_text(string.Format(bond_str.value, bond), Color.white);
+        tip.add_text(bond_info.value, Color.white);
 
         tip.space(0.1f);
-        tip.add_text(description);
+        tip.add_text(description, Color.white);
         tip.space(0.05f);
         tip.add_tip(local_tip.value);
         tip.space(0.1f);

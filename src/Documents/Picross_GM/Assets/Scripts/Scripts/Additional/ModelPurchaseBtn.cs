@@ -165,9 +165,9 @@ public class ModelPurchaseBtn : MonoBehaviour
         tip.start_building(5);
         tip.add_header(model.get_local_name(), GM.parameters.achievment_color);
         tip.space(0.2f);
-        tip.add_text(model.get_description());
+        tip.add_text(model.get_description(), Color.white);
         tip.space(0.2f);
-        tip.add_text(description);
+        tip.add_text(description, Color.white);
         tip.space(0.1f);
         tip.show_tip(bounds.bounds, new Vector2(0, 1), new Vector2(0, 0));
     }

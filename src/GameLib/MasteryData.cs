@@ -2,5 +2,5 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public class MasteryInitData {
+public class MasteryData {
 }

@@ -1,0 +1,5 @@
+public interface IItem
+{
+    bool is_valid { get; }
+    ItemModel item_model();
+}

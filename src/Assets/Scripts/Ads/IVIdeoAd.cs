@@ -1,0 +1,5 @@
+public interface IVIdeoAd
+{
+    void show();
+    bool is_ready();
+}

@@ -1,0 +1,4 @@
+public static class GameInput
+{
+    public static bool enabled = true;
+}

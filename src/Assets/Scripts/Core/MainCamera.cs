@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public static class MainCamera
+{
+    static Camera camera;
+
+    public static Camera self
+    {
+        get
+        {
+            if (camera == null)
+            {
+                camera = Camera.main;
+            }
+            return camera;
+        }
+    }
+
+    public static Vector3 mouse
+    {
+        get
+        {
+            var pos = self.ScreenToWorldPoint(Input.mousePosition);
+            pos.z = 0;
+            return pos;
+        }
+    }
+}

@@ -1,0 +1,4 @@
+public interface ILocalizable
+{
+    void on_data_update();
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CoreDriver : MonoBehaviour
+{
+    void Update()
+    {
+        Core.Updater.update();
+    }
+}

@@ -1,0 +1,4 @@
+public interface IOnSceneUnload
+{
+    void unload();
+}

@@ -1,0 +1,4 @@
+public static class SceneProp
+{
+    public const int evil_lair = Scenes.gameplay;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Startup : MonoBehaviour
+{
+    public static bool init_complete;
+}

@@ -1,0 +1,5 @@
+public interface IReset
+{
+    void soft_reset();
+    void hard_reset();
+}

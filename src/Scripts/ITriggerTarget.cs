@@ -1,0 +1,5 @@
+public interface ITriggerTarget
+{
+    void OnMouseDown();
+    void OnMouseUp();
+}
