@@ -80,7 +80,7 @@ namespace UnityEngine
             go.transform.localPosition = (Vector3)JsonUtility.Read(json["position"] ?? new JObject(), typeof(Vector3), Vector3.zero, this);
             go.transform.localScale = (Vector3)JsonUtility.Read(json["scale"] ?? new JObject(), typeof(Vector3), Vector3.one, this);
             foreach (JObject component in json["components"] ?? new JArray())
-                components.Add(new KeyValuePair<JObject, Component>(component, Add(go, TypeOf((string)component["type"]))));
+                components.Add(new KeyValuePair<JObject, Component>(component, go.AddComponent(TypeOf((string)component["type"]))));
             foreach (JObject child in json["children"] ?? new JArray())
                 Create(child, go.transform);
             go.SetActive((bool?)json["active"] ?? true);
@@ -90,7 +90,7 @@ namespace UnityEngine
         void Fill(JObject json, Component component)
         {
             Type type = component.GetType();
-            JsonUtility.ReadFields(json, type, component, this);
+            JsonUtility.ReadFields(new JObject(json.Properties().Where(p => p.Name != "type")), type, component, this);
             foreach (JProperty value in json.Properties())
             {
                 PropertyInfo property = type.GetProperty(value.Name);
@@ -137,7 +137,7 @@ namespace UnityEngine
                 return null;
             var child = new GameObject(name);
             child.transform.SetParent(owner.transform, false);
-            return type == typeof(GameObject) ? child : type == typeof(Transform) ? child.transform : Add(child, type);
+            return type == typeof(GameObject) ? child : type == typeof(Transform) ? child.transform : child.AddComponent(type);
         }
 
         internal object Event(JToken calls, Type type)
@@ -147,8 +147,6 @@ namespace UnityEngine
                 e.AddPersistentCall(Resolve((string)call["target"], typeof(GameObject)), (string)call["method"], (call["arg"] as JValue)?.Value);
             return e;
         }
-
-        static Component Add(GameObject go, Type type) => (Component)typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(type).Invoke(go, null);
 
         static void Send(Object target, string method)
         {
@@ -167,7 +165,7 @@ namespace UnityEngine
         {
             if (!types.TryGetValue(name, out Type type))
             {
-                type = AppDomain.CurrentDomain.GetAssemblies()
+                type = Directory.GetFiles(AppContext.BaseDirectory, "*.dll").Select(Assembly.LoadFrom)
                     .Where(a => a == typeof(Object).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == typeof(Object).Assembly.GetName().Name))
                     .SelectMany(a => a.GetTypes()).Where(t => typeof(Object).IsAssignableFrom(t))
                     .OrderBy(t => t.FullName == name ? 0 : 1).FirstOrDefault(t => t.FullName == name || t.Name == name);

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -210,8 +211,9 @@ namespace UnityEngine
         {
             if (obj == null || obj is Transform)
                 return;
-            GameObject go = obj as GameObject;
-            Component[] dying = go != null ? go.GetComponentsInChildren<Component>(true) : obj is Component c ? new[] { c } : new Component[0];
+            var go = obj as GameObject;
+            bool tree = go is object;
+            Component[] dying = tree ? go.GetComponentsInChildren<Component>(true) : obj is Component c ? new[] { c } : new Component[0];
             foreach (MonoBehaviour b in dying.OfType<MonoBehaviour>())
                 b.dying = true;
             foreach (Component d in dying)
@@ -222,12 +224,12 @@ namespace UnityEngine
             foreach (Component d in dying)
             {
                 d.destroyed = true;
-                d.gameObject.destroyed = go != null;
+                if (tree)
+                    d.gameObject.destroyed = true;
+                else
+                    d.gameObject.components.Remove(d);
             }
-            if (go != null)
-                go.transform.parent?.children.Remove(go.transform);
-            else if (obj is Component component)
-                component.gameObject.components.Remove(component);
+            go?.transform.parent?.children.Remove(go.transform);
             obj.destroyed = true;
         }
 
@@ -236,7 +238,7 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject root = original as GameObject ?? (original as Component)?.gameObject;
             BeginLoad();
-            if (root == null)
+            if (root is null)
                 map[original] = (Object)Activator.CreateInstance(original.GetType(), true);
             else
             {
@@ -256,7 +258,7 @@ namespace UnityEngine
             Object result = map[original];
             result.name = original.name + "(Clone)";
             EndLoad();
-            if (root == null)
+            if (root is null)
             {
                 Call(result, Method(result.GetType(), "Awake", 0), null);
                 Call(result, Method(result.GetType(), "OnEnable", 0), null);
@@ -285,8 +287,8 @@ namespace UnityEngine
             if (!copied.TryGetValue(type, out FieldInfo[] found))
             {
                 var list = new List<FieldInfo>();
-                for (Type t = type; t != typeof(object) && t != typeof(Object) && t != typeof(Component) && t != typeof(Transform) && t != typeof(MonoBehaviour); t = t.BaseType)
-                    if (t.Assembly == typeof(Object).Assembly)
+                for (Type t = type; t != typeof(object) && t != typeof(Object) && t != typeof(Component) && t != typeof(Transform); t = t.BaseType)
+                    if (t.Assembly == typeof(Object).Assembly && t != typeof(MonoBehaviour))
                         list.AddRange(t.GetFields(declared));
                 copied[type] = found = list.Union(SerializedFields.Of(type)).ToArray();
             }
@@ -312,7 +314,7 @@ namespace UnityEngine
             }
             object result = type.IsValueType ? value
                 : type.GetConstructor(declared & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(type, true)
-                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+                : RuntimeHelpers.GetUninitializedObject(type);
             if (value is IList items && result is IList list)
             {
                 foreach (object item in items)
@@ -418,11 +420,15 @@ namespace UnityEngine
             if (!more)
             {
                 co.done = true;
+                if (co.waiting != null && !co.waiting.done)
+                    Step(co.waiting);
                 return;
             }
             object current = co.routine.Current;
             co.time = current is WaitForSeconds wait ? Time.time + wait.seconds : float.NegativeInfinity;
             co.inner = current as Coroutine ?? (current is IEnumerator inner ? StartCoroutine(co.owner, inner) : null);
+            if (co.inner != null)
+                co.inner.waiting = co;
         }
 
         static void RunCoroutines()

@@ -26,7 +26,7 @@ namespace UnityEngine
                 if (hit != null)
                 {
                     down_hit = hit;
-                    Send(down_hit, "OnMouseDown");
+                    Engine.SendMessage(down_hit, "OnMouseDown");
                 }
             }
             else if (!Input.GetMouseButton(0))
@@ -34,35 +34,29 @@ namespace UnityEngine
                 if (down_hit != null)
                 {
                     if (hit == down_hit)
-                        Send(down_hit, "OnMouseUpAsButton");
-                    Send(down_hit, "OnMouseUp");
+                        Engine.SendMessage(down_hit, "OnMouseUpAsButton");
+                    Engine.SendMessage(down_hit, "OnMouseUp");
                     down_hit = null;
                 }
             }
             else if (down_hit != null)
-                Send(down_hit, "OnMouseDrag");
+                Engine.SendMessage(down_hit, "OnMouseDrag");
             if (hit == last_hit)
             {
                 if (hit != null)
-                    Send(hit, "OnMouseOver");
+                    Engine.SendMessage(hit, "OnMouseOver");
             }
             else
             {
                 if (last_hit != null)
-                    Send(last_hit, "OnMouseExit");
+                    Engine.SendMessage(last_hit, "OnMouseExit");
                 if (hit != null)
                 {
-                    Send(hit, "OnMouseEnter");
-                    Send(hit, "OnMouseOver");
+                    Engine.SendMessage(hit, "OnMouseEnter");
+                    Engine.SendMessage(hit, "OnMouseOver");
                 }
             }
             last_hit = hit;
-        }
-
-        static void Send(GameObject target, string message)
-        {
-            if (target != null && target.activeInHierarchy)
-                Engine.SendMessage(target, message);
         }
     }
 }

@@ -340,6 +340,7 @@ namespace UnityEngine
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
         internal Coroutine inner;
+        internal Coroutine waiting;
         internal float time;
         internal int frame;
         internal bool done;

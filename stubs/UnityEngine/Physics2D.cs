@@ -287,13 +287,14 @@ namespace UnityEngine
                     body.transform.position += (Vector3)(body.velocity * dt);
                 }
             List<Collider2D> active = Active(~0);
+            Rigidbody2D[] attached = active.Select(c => c.attachedRigidbody).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < active.Count; i++)
                 for (int j = i + 1; j < active.Count; j++)
                 {
                     Collider2D a = active[i];
                     Collider2D b = active[j];
-                    if ((a.isTrigger || b.isTrigger) && a.attachedRigidbody != b.attachedRigidbody && a.shape.Overlaps(b.shape))
+                    if ((a.isTrigger || b.isTrigger) && attached[i] != attached[j] && a.shape.Overlaps(b.shape))
                         now.Add((a, b));
                 }
             foreach ((Collider2D a, Collider2D b) in now)
@@ -312,7 +313,7 @@ namespace UnityEngine
 
         static void Send(string message, Collider2D self, Collider2D other)
         {
-            if (self == null || !InScene(self.gameObject))
+            if (self == null)
                 return;
             Engine.SendMessage(self.gameObject, message, other);
             Rigidbody2D body = self.attachedRigidbody;

@@ -18,9 +18,21 @@ namespace UnityEngine
                 if (path != file)
                 {
                     file = path;
-                    values = File.Exists(path) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(path)) : new Dictionary<string, string>();
+                    values = File.Exists(path) ? Read(path) : new Dictionary<string, string>();
                 }
                 return values;
+            }
+        }
+
+        static Dictionary<string, string> Read(string path)
+        {
+            try
+            {
+                return JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(path)) ?? new Dictionary<string, string>();
+            }
+            catch (JsonException)
+            {
+                return new Dictionary<string, string>();
             }
         }
 

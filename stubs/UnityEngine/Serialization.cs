@@ -20,7 +20,7 @@ namespace UnityEngine
             if (t.BaseType != null)
                 result.AddRange(Of(t.BaseType));
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType))
+                if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType))
                     result.Add(f);
             return result.ToArray();
         }
@@ -28,7 +28,7 @@ namespace UnityEngine
         static bool Serializable(Type t) => Plain(Element(t) ?? t);
 
         static bool Plain(Type t) => t.IsPrimitive || t.IsEnum || t == typeof(string) || unity_values.Contains(t) || typeof(Object).IsAssignableFrom(t)
-            || (t.Attributes & TypeAttributes.Serializable) != 0 && !t.IsArray && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly;
+            || t.IsDefined(typeof(SerializableAttribute), false) && !t.IsArray && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly;
 
         internal static Type Element(Type t) => t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
 
