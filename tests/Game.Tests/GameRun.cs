@@ -24,4 +24,13 @@ public class GameRun
     {
         return string.Concat(lines.Select(host.run));
     }
+
+    public bool wait_until(Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += 0.5f)
+        {
+            host.wait(0.5f);
+        }
+        return done();
+    }
 }

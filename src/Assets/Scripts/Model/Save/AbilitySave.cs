@@ -28,11 +28,11 @@ public class AbilitySave: ItemDataSave<Ability>
 		map = new Dictionary<int, Ability>();
 		current_count = min_slots;
 		ability_cost_multiplier = 0;
-		sets = new Sets[3];
+		sets = sets ?? new Sets[3];
 		
 		for (int i = 0; i < sets.Length; i++)
 		{
-			sets[i] = new Sets(max_slots);
+			sets[i] = sets[i] ?? new Sets(max_slots);
 		}
 	}
 
