@@ -179,9 +179,12 @@ public class Host
         var result = new StringBuilder();
         if (path == null)
         {
+            var seen = new Dictionary<string, int>();
             foreach (var root in Engine.Roots.ToList())
             {
-                texts(root.transform, "/" + root.name, result);
+                int index;
+                seen[root.name] = index = seen.GetValueOrDefault(root.name, -1) + 1;
+                texts(root.transform, "/" + root.name + (index > 0 ? "[" + index + "]" : ""), result);
             }
         }
         else
@@ -216,10 +219,13 @@ public class Host
                 result.Append(path).Append(": ").AppendLine(text.text.Replace("\n", " | "));
             }
         }
+        var seen = new Dictionary<string, int>();
         for (int i = 0; i < node.childCount; i++)
         {
             var child = node.GetChild(i);
-            texts(child, path + "/" + child.name, result);
+            int index;
+            seen[child.name] = index = seen.GetValueOrDefault(child.name, -1) + 1;
+            texts(child, path + "/" + child.name + (index > 0 ? "[" + index + "]" : ""), result);
         }
     }
 

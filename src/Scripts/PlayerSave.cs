@@ -188,7 +188,7 @@ public class PlayerSave
         int level = (int)(this.level.get_value());
         var base_damage = GM.get_base_damage();
         var level_hp = Numbers.monster_hp(level);
-        while (base_damage / level_hp < 0.3)
+        while (base_damage / level_hp < 0.3 && level > 1)
         {
             level -= 1;
             if (level < 1)

@@ -125,9 +125,11 @@ namespace UnityEngine
         {
             GameObject found = null;
             IEnumerable<GameObject> level = Roots;
-            foreach (string name in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
+            foreach (string part in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
             {
-                found = level.FirstOrDefault(go => go.name == name);
+                int open = part.LastIndexOf('['), index = 0;
+                string name = open > 0 && part.EndsWith("]") && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out index) ? part.Substring(0, open) : part;
+                found = level.Where(go => go.name == name).ElementAtOrDefault(index);
                 if (found == null)
                     return null;
                 level = found.transform.children.Select(t => t.gameObject);

@@ -17,12 +17,35 @@ public class GameRun
     {
         this.save_dir = save_dir ?? Directory.CreateTempSubdirectory("game").FullName;
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", this.save_dir);
+        if (GM.data != null)
+        {
+            GM.data.hard_reset();
+        }
         host.boot();
     }
 
     public string run(params string[] lines)
     {
         return string.Concat(lines.Select(host.run));
+    }
+
+    public bool play_until(Func<bool> done, float seconds)
+    {
+        return wait_until(() => follow_tutorial() && done(), seconds);
+    }
+
+    bool follow_tutorial()
+    {
+        var screen = host.look("/GUI/Tutorials");
+        if (screen.Contains("/Mastery/"))
+        {
+            host.run("click /GUI/Bottom/Masteries/grid/mastery_button(Clone)");
+        }
+        else if (screen.Contains("/Perk/"))
+        {
+            host.run("click /GUI/Bottom/Skills/grid/skill_button(Clone)");
+        }
+        return true;
     }
 
     public bool wait_until(Func<bool> done, float seconds)

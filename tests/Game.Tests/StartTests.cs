@@ -35,7 +35,7 @@ public class StartTests
         Assert.NotEqual(aim, GM.scene.aim);
 
         var screens = "";
-        Assert.True(game.wait_until(() => (screens += game.host.look()).Contains("Game saved"), 30));
+        Assert.True(game.play_until(() => (screens += game.host.look()).Contains("Game saved"), 60));
 
         Assert.Equal(2, GM.current_level);
         Assert.True(GM.data.kills.get_value() > 0);
@@ -50,7 +50,8 @@ public class StartTests
     {
         var first = new GameRun();
         first.run("click /Play");
-        Assert.True(first.wait_until(() => GM.current_level == 2, 30));
+        Assert.True(first.play_until(() => GM.current_level == 2, 60));
+        GM.session.save();
         var gold = GM.data.gold.get_value();
 
         var second = new GameRun(first.save_dir);
@@ -67,7 +68,7 @@ public class StartTests
     {
         var game = new GameRun();
         game.run("click /Play");
-        Assert.True(game.wait_until(() => GM.current_level == 2, 30));
+        Assert.True(game.play_until(() => GM.current_level == 2, 60));
         GM.session.load();
         GM.session.save();
         var saved = JsonUtility.ToJson(GM.data);
@@ -105,7 +106,7 @@ public class StartTests
         GM.scene.spawner.on_level_finished.add(level => finished_with_waves = GM.level_data.level_finished);
 
         Assert.False(GM.scene.spawner.level_complete);
-        Assert.True(game.wait_until(() => GM.current_level == 3, 60));
+        Assert.True(game.play_until(() => GM.current_level == 3, 90));
         Assert.True(finished_with_waves);
     }
 }

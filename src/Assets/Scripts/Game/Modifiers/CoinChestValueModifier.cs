@@ -21,9 +21,9 @@ public class CoinChestValueModifier : ParameterModifier {
 	public override void apply_modifier() {
 		if (can_be_applied) {
 			if (additive) {
-				GM.coin_chance.add_additive_mod(modifier);
+				GM.chest_coin_value.add_additive_mod(modifier);
 			} else {
-				GM.coin_chance.add_multiplicative_mod(modifier);
+				GM.chest_coin_value.add_multiplicative_mod(modifier);
 			}
 		}
 	}

@@ -78,7 +78,7 @@ public abstract class ParameterModifier : ScriptableObject {
 
 		protected virtual void parse_value(char key, string str) {
 			if(key == 'v') {
-				value = int.Parse(str) / 100f;
+				value = float.Parse(str) / 100f;
 			} else if(key == 'i') {
 				modifier_id = int.Parse(str);
 			} else if(key == 'm') {

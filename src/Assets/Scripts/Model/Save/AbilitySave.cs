@@ -197,6 +197,7 @@ public class AbilitySave: ItemDataSave<Ability>
 	{
 		Ability ability = table[index];
 		active[slot] = ability;
+		sets[Mathf.Max(set, 0)][slot] = index;
 		ability.activate(slot);
 		active_count++;
 		on_slot_changed.dispatch(slot);

@@ -1,0 +1,132 @@
+using UnityEngine;
+using Xunit;
+
+[Collection("game")]
+public class AbilityTests
+{
+    const string icon = "/GUI/Abilities/ability_icon(Clone)";
+    const string slot = "/GUI/AbilityWindow/slots/ability_slot(Clone)";
+
+    static GameRun play(params string[] perks)
+    {
+        var game = new GameRun();
+        game.run("click /Play", "wait 1");
+        Object.FindObjectOfType<TutorialManager>().enabled = false;
+        foreach (var perk in perks)
+        {
+            GM.learn_skill((SkillModel)GM.models.get_model(perk));
+        }
+        game.run("wait 0.2");
+        return game;
+    }
+
+    static string slot_name(int i)
+    {
+        return GM.data.abilities.get_active(i)?.model.name;
+    }
+
+    [Fact]
+    public void ability_used_from_its_icon_or_key_cools_down_and_waits_for_it()
+    {
+        var game = play("meteor_perk");
+        var meteor = GM.data.abilities.get_active(1);
+        Assert.Equal("meteor", meteor.model.name);
+        game.run("click " + icon + "[1]");
+        Assert.NotNull(Object.FindObjectOfType<Meteor>());
+        var screens = "";
+        for (int i = 0; i < 6; i++)
+        {
+            screens += game.run("wait 0.1") + game.host.look();
+        }
+
+        Assert.Equal(1, meteor.get_uses());
+        Assert.Contains(icon + "[1]/cooldown: 10", screens);
+        game.run("key Alpha2", "click " + icon + "[1]");
+        Assert.Equal(1, meteor.get_uses());
+        game.run("wait 9.5");
+        Assert.DoesNotContain("cooldown", game.host.look("/GUI/Abilities"));
+        game.run("key Alpha2");
+        Assert.Equal(2, meteor.get_uses());
+    }
+
+    [Fact]
+    public void right_click_sets_autocast_only_with_the_autocast_ability_and_the_meteor_then_hits_the_closest_monster()
+    {
+        var game = play("meteor_perk");
+        var meteor = GM.data.abilities.get_active(1);
+        game.run("rclick " + icon + "[1]");
+        Assert.False(meteor.automode());
+
+        GM.learn_skill((SkillModel)GM.models.get_model("autocast_perk"));
+        game.run("wait 0.2");
+        Assert.Equal("autocast", slot_name(2));
+        Assert.True(GM.autocast_enabled);
+        game.run("rclick " + icon + "[1]");
+
+        Assert.True(meteor.automode());
+        var screens = "";
+        Assert.True(game.wait_until(() => (screens += game.host.look()).Contains(": -5"), 20));
+        Assert.True(meteor.get_uses() > 0);
+        Assert.False(meteor.cooldown.is_ready);
+    }
+
+    [Fact]
+    public void dragging_in_the_window_equips_switches_sets_and_refuses_a_slot_on_cooldown()
+    {
+        var game = play("autocast_perk", "meteor_perk", "practive_perk");
+        Assert.Null(slot_name(3));
+        game.run("click /GUI/AbilitiesBtn");
+        Assert.True(Engine.Find("/GUI/AbilityWindow").activeSelf);
+
+        game.run("drag /GUI/AbilityWindow/list/row/c " + slot + "[2]");
+        Assert.Equal("practive", slot_name(2));
+        game.run("click /GUI/AbilityWindow/set2", "drag /GUI/AbilityWindow/list/row/b " + slot + "[2]");
+        Assert.Equal("meteor", slot_name(2));
+        game.run("click /GUI/AbilityWindow/set1");
+        Assert.Equal("practive", slot_name(2));
+        game.run("click /GUI/AbilityWindow/set2");
+        Assert.Equal("meteor", slot_name(2));
+
+        game.run("key Alpha3", "drag /GUI/AbilityWindow/list/row/c " + slot + "[2]");
+        Assert.Equal("meteor", slot_name(2));
+        Assert.Equal("autocast", slot_name(1));
+        Assert.Equal("weapon", slot_name(0));
+    }
+
+    [Fact]
+    public void buff_from_an_ability_shows_with_its_time_and_ends_with_its_modifier_removed()
+    {
+        var game = play("practive_perk");
+        var damage = GM.damage_modifier.value;
+        game.run("click " + icon + "[1]");
+
+        Assert.Equal(damage * 2, GM.damage_modifier.value);
+        Assert.Contains("/GUI/Buffs/buff_icon(Clone)/timer: 10", game.host.look("/GUI/Buffs"));
+        game.run("wait 5");
+        Assert.Contains("/timer: 05", game.host.look("/GUI/Buffs"));
+        game.run("wait 3.5");
+        Assert.Equal("", game.host.look("/GUI/Buffs"));
+        Assert.Equal(damage, GM.damage_modifier.value);
+    }
+
+    [Fact]
+    public void buffs_prolong_or_reset_as_their_model_says_and_the_permanent_debuff_stays()
+    {
+        var game = play();
+        var swiftness = (BuffModel)GM.models.get_model("swiftness");
+        var rage = (BuffModel)GM.models.get_model("rage");
+        GM.data.buffs.activate_buff(swiftness);
+        GM.data.buffs.activate_buff(rage);
+        GM.data.buffs.activate_buff(GameParams.instance.inventory_debuff);
+        game.run("wait 2");
+        GM.data.buffs.activate_buff(swiftness);
+        GM.data.buffs.activate_buff(rage);
+
+        Assert.InRange(GM.data.buffs.get_item(swiftness.tid).seconds_left, 58, 59);
+        Assert.Equal(10, GM.data.buffs.get_item(rage.tid).seconds_left);
+        game.run("wait 10.5");
+        Assert.False(GM.data.buffs.has(rage.tid));
+        Assert.True(GM.data.buffs.has(GameParams.instance.inventory_debuff.tid));
+        Assert.Equal(2, game.host.look("/GUI/Buffs").Split('\n').Length);
+    }
+}

@@ -1,0 +1,149 @@
+using System;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+[Collection("game")]
+public class LevelTests
+{
+    static T model<T>(string name) where T : ItemModel
+    {
+        return (T)GM.models.get_model(name);
+    }
+
+    static void move_save_time(double hours)
+    {
+        var json = Services.save_api.deserialize(PlayerPrefs.GetString("save", ""));
+        var save = JsonUtility.FromJson<PlayerSave>(json);
+        var time = (string)typeof(PlayerSave).GetField("save_time", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(save);
+        Assert.Equal(time, DateTime.Parse(time, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture));
+        json = json.Replace(time, DateTime.Now.AddHours(-hours).ToString(CultureInfo.InvariantCulture));
+        PlayerPrefs.SetString("save", Convert.ToBase64String(Encoding.UTF8.GetBytes(Encryptor.crypt(json, "idle"))));
+    }
+
+    [Fact]
+    public void death_fades_in_drops_a_level_heals_saves_and_play_goes_on()
+    {
+        var game = new GameRun();
+        game.run("click /Play", "wait 1");
+        GM.change_level(3);
+        GM.data.config.next_wave_mode();
+        PlayerPrefs.DeleteAll();
+
+        GM.hit_hero(null, 1e9f);
+        Assert.True(Engine.Find("/GUI/Death").activeSelf);
+        Assert.True(GM.scene.wolf.is_dead);
+        game.run("wait 4");
+
+        Assert.False(Engine.Find("/GUI/Death").activeSelf);
+        Assert.False(GM.scene.wolf.is_dead);
+        Assert.Equal(2, GM.current_level);
+        Assert.Equal(1, GM.data.hp.normalized);
+        Assert.Equal(1, GM.data.deaths.get_value());
+        Assert.Equal(0, GM.data.config.get_difficulty());
+        Assert.True(PlayerPrefs.HasKey("save"));
+        Assert.Contains("Level 2!", game.host.look("/GUI/LevelUp"));
+    }
+
+    [Fact]
+    public void levels_window_repeats_the_level_offers_the_next_one_only_when_done_and_difficulty_follows_its_modes()
+    {
+        var game = new GameRun();
+        game.run("click /Play", "wait 1", "click /GUI/Toolbar/Levels", "click /GUI/Levels/AutoLevel");
+        Assert.True(GM.data.config.repeat_level);
+        Assert.False(Engine.Find("/GUI/Levels/Next").activeSelf);
+
+        Assert.True(game.wait_until(() => GM.scene.spawner.level_complete, 40));
+        Assert.Equal(1, GM.current_level);
+        Assert.Contains("Next level", game.host.look("/GUI/Levels"));
+
+        GM.learn_skill(model<SkillModel>("hard_hunt"));
+        var gold = Numbers.coin_value();
+        game.run("click /GUI/Levels/Difficulty", "click /GUI/Levels/Difficulty");
+        Assert.Equal(2, GM.data.config.get_difficulty());
+        Assert.Equal(GM.parameters.wave_speed[2], GM.data.config.get_spawn_speed());
+        Assert.Equal(GM.parameters.monster_speed[2], GM.data.config.get_monster_speed());
+        Assert.Equal((gold - 1) * 2 + 1, Numbers.coin_value(), 6);
+        Assert.Contains("Now: Hard", game.host.look("/UI/Tooltip"));
+
+        game.run("click /GUI/Levels/DifficultyReset", "click /GUI/Levels/DifficultyReset");
+        Assert.True(GM.data.config.reset_difficulty_on_death());
+        Assert.False(GM.data.config.reset_difficulty_on_level());
+        game.run("click /GUI/Levels/DifficultyReset", "click /GUI/Levels/Next");
+        Assert.Equal(2, GM.current_level);
+        Assert.Equal(0, GM.data.config.get_difficulty());
+        Assert.False(Engine.Find("/GUI/Levels/Next").activeSelf);
+
+        game.run("click /GUI/Levels/Difficulty", "click /GUI/Levels/DifficultyReset", "click /GUI/Levels/Close", "click /GUI/RepeatLevel");
+        Assert.False(GM.data.config.repeat_level);
+        Assert.Equal(PlayerConfig.diff_reset_all, GM.data.config.get_diff_reset_mode());
+        GM.scene.spawner.on_level_complete();
+        Assert.Equal(3, GM.current_level);
+        Assert.Equal(0, GM.data.config.get_difficulty());
+    }
+
+    [Fact]
+    public void offline_income_is_granted_once_on_continue_with_the_perk_and_capped()
+    {
+        var first = new GameRun();
+        first.run("click /Play", "wait 1");
+        GM.session.save();
+        move_save_time(10);
+
+        var second = new GameRun(first.save_dir);
+        second.run("click /Play", "wait 1");
+        Assert.False(Engine.Find("/GUI/OfflineLoot").activeSelf);
+        GM.learn_skill(model<SkillModel>("offline_unlock"));
+        GM.learn_skill(model<SkillModel>("offline_topaz"));
+        GM.session.save();
+        var gold = GM.data.gold.get_value();
+        move_save_time(10);
+
+        var third = new GameRun(first.save_dir);
+        third.run("click /Play", "wait 1");
+        var screen = third.host.look("/GUI/OfflineLoot");
+        Assert.Contains("You were away for", screen);
+        Assert.Contains("/GUI/OfflineLoot/Icons/Icon0/count_field", screen);
+        Assert.Null(GM.data.offline_loot);
+        Assert.True(GM.data.gold.get_value() > gold);
+        Assert.True(GM.data.gold.get_value() - gold <= 4 * 3600 * 0.2 * Numbers.coin_value(1) * 1.001);
+        third.run("click /GUI/OfflineLoot/Close");
+        Assert.False(Engine.Find("/GUI/OfflineLoot").activeSelf);
+
+        GM.data.damage.set_value(0);
+        GM.data.level.set_value(3);
+        GM.data.calculate_offline_income(DateTime.Now.AddHours(-100));
+        Assert.Equal(100 * 3600, GM.data.offline_loot.time, 0);
+        Assert.Equal(0, GM.data.offline_loot.gold);
+    }
+
+    [Fact]
+    public void stats_show_this_run_then_totals_after_a_reset_and_the_bestiary_needs_the_book()
+    {
+        var game = new GameRun();
+        game.run("click /Play");
+        Assert.True(game.wait_until(() => GM.data.kills.get_value() > 0, 30));
+        game.run("click /GUI/Toolbar/Stats");
+        var screen = game.host.look("/GUI/Stats");
+        Assert.Contains("Kills", screen);
+        Assert.Contains("This run", screen);
+        Assert.DoesNotContain("Total", screen);
+        Assert.False(Engine.Find("/GUI/Stats/Tabs/Bestiary").activeSelf);
+
+        GM.add_item(model<ConsumableModel>("bestiary"));
+        game.run("click /GUI/Stats/Close", "click /GUI/Toolbar/Stats", "click /GUI/Stats/Tabs/Bestiary");
+        var slug = GM.monsters[0].info.identifier;
+        Assert.True(GM.data.monsters.kill_count(slug) > 0);
+        game.run("click /GUI/Stats/Bestiary/List/Row/Icon0");
+        screen = game.host.look("/GUI/Stats/Bestiary/Info");
+        Assert.Contains("kills: " + GM.data.monsters.kill_count(slug), screen);
+        Assert.Contains("hp: ", screen);
+        Assert.Contains("damage: ", screen);
+
+        GM.data.soft_reset();
+        Scenes.load_gameplay();
+        game.run("wait 1", "click /GUI/Toolbar/Stats", "click /GUI/Stats/Tabs/Total");
+        Assert.Contains("Soft resets", game.host.look("/GUI/Stats"));
+    }
+}
