@@ -54,7 +54,7 @@ public class TownTests
         Assert.Equal(1, GM.data.resets);
         Assert.Equal(5, GM.data.inventory.rubies_cuont);
         Assert.Equal(0, GM.data.inventory.raw_ruby_count);
-        Assert.Equal(0, GM.data.mastery_level.get_value());
+        Assert.Equal(1, GM.data.mastery_level.get_value());
         Assert.Equal(0, GM.data.gold.get_value());
         Assert.True(GM.data.skills.has(perk("soft_reset_unlock").tid));
         Assert.False(GM.data.skills.has(perk("town_hunt").tid));
