@@ -57,7 +57,7 @@ public class Host
             case "look":
                 return look(words.Length > 1 ? words[1] : null);
             default:
-                return "unknown command: " + words[0];
+                return "unknown command: " + words[0] + "\n";
         }
     }
 
@@ -141,7 +141,7 @@ public class Host
             KeyCode code;
             if (!Enum.TryParse(name, true, out code))
             {
-                return "unknown key: " + name;
+                return "unknown key: " + name + "\n";
             }
             codes.Add(code);
         }
@@ -157,17 +157,17 @@ public class Host
         var target = Engine.Find(path);
         if (target == null || !target.activeInHierarchy)
         {
-            return "no active object at " + path;
+            return "no active object at " + path + "\n";
         }
         var shape = target.GetComponent<Collider2D>();
         if (shape == null)
         {
-            return "no collider at " + path;
+            return "no collider at " + path + "\n";
         }
         var camera = Camera.main;
         if (camera == null)
         {
-            return "no camera";
+            return "no camera\n";
         }
         var screen = camera.WorldToScreenPoint(shape.bounds.center);
         Input.mousePosition = new Vector3(screen.x, screen.y, 0);
@@ -192,7 +192,7 @@ public class Host
             var target = Engine.Find(path);
             if (target == null)
             {
-                return "no object at " + path;
+                return "no object at " + path + "\n";
             }
             texts(target.transform, path.TrimEnd('/'), result);
         }

@@ -34,7 +34,7 @@ public class TownTests
         var game = new GameRun();
         game.run("click /Play", "wait 1", "click /Escape");
         Assert.Contains("The way out is locked", game.host.look("/SoftReset"));
-        Assert.Equal("no active object at /SoftReset/escape", game.run("click /SoftReset/escape"));
+        Assert.Equal("no active object at /SoftReset/escape\n", game.run("click /SoftReset/escape"));
         game.run("click /SoftReset/close");
 
         GM.learn_skill(perk("soft_reset_unlock"));
@@ -82,7 +82,7 @@ public class TownTests
 
         GM.unlock_achievment(achievment("escapee"));
         game.run("click /ShopWindow", "wait 0.5", "click /Nest", "wait 0.5");
-        Assert.Equal("no active object at /NestWindow/bat", game.run("click /NestWindow/bat"));
+        Assert.Equal("no active object at /NestWindow/bat\n", game.run("click /NestWindow/bat"));
         GM.data.inventory.add(item("ruby"), 1);
         game.run("click /NestWindow/chicken", "click /NestWindow/chicken");
         Assert.Equal(1, GM.data.pets.get_pet(0).bond);
