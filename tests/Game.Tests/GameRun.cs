@@ -21,6 +21,7 @@ public class GameRun
         {
             GM.data.hard_reset();
         }
+        UnityEngine.Random.InitState(1);
         host.boot();
     }
 

@@ -54,7 +54,7 @@ public class LevelTests
         Assert.True(GM.data.config.repeat_level);
         Assert.False(Engine.Find("/GUI/Levels/Next").activeSelf);
 
-        Assert.True(game.wait_until(() => GM.scene.spawner.level_complete, 40));
+        Assert.True(game.play_until(() => GM.scene.spawner.level_complete, 40));
         Assert.Equal(1, GM.current_level);
         Assert.Contains("Next level", game.host.look("/GUI/Levels"));
 
