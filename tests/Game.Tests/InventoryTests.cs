@@ -23,14 +23,13 @@ public class InventoryTests
 
     static void land(GameRun game, string path)
     {
-        Assert.True(game.wait_until(() => Engine.Find(path).GetComponent<Collider2D>().enabled, 8));
+        Assert.True(game.play_until(() => Engine.Find(path).GetComponent<Collider2D>().enabled, 8));
     }
 
     static GameRun play()
     {
         var game = new GameRun();
         game.run("click /Play", "wait 1");
-        Object.FindObjectOfType<TutorialManager>().enabled = false;
         return game;
     }
 

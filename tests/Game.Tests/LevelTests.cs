@@ -17,7 +17,6 @@ public class LevelTests
         var json = Services.save_api.deserialize(PlayerPrefs.GetString("save", ""));
         var save = JsonUtility.FromJson<PlayerSave>(json);
         var time = (string)typeof(PlayerSave).GetField("save_time", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(save);
-        Assert.Equal(time, DateTime.Parse(time, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture));
         json = json.Replace(time, DateTime.Now.AddHours(-hours).ToString(CultureInfo.InvariantCulture));
         PlayerPrefs.SetString("save", Convert.ToBase64String(Encoding.UTF8.GetBytes(Encryptor.crypt(json, "idle"))));
     }

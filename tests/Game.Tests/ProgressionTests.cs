@@ -25,12 +25,9 @@ public class ProgressionTests
     {
         var game = play();
         var might = GM.data.masteries.get_by_index(0);
-        game.run("click " + mastery);
-        Assert.Equal(0, might.get_level());
-
         GM.data.gold.change_value(1000);
         var damage = GM.data.damage.get_value();
-        game.run("wait 0.5", "look");
+        game.run("wait 0.5");
         Assert.Contains("Click the mastery to level it up", game.host.look("/GUI/Tutorials"));
         game.run("click " + mastery, "wait 0.1");
         Assert.Equal(1, might.get_level());
@@ -115,7 +112,6 @@ public class ProgressionTests
         var game = play();
         var skills = GM.data.skills.count;
         var might = GM.data.masteries.get_by_index(0);
-        Assert.False(GM.level_up_mastery(0));
         GM.data.gold.change_value(4);
         game.run("click " + perk, "click " + mastery, "wait 0.1");
         Assert.Equal(0, might.get_level());

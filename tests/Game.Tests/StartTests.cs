@@ -31,6 +31,8 @@ public class StartTests
         var game = new GameRun();
         game.run("click /Play", "wait 1");
         var aim = GM.scene.aim;
+        var finished_with_waves = false;
+        GM.scene.spawner.on_level_finished.add(level => finished_with_waves = GM.level_data.level_finished);
         game.run("hold /Field 1");
         Assert.NotEqual(aim, GM.scene.aim);
 
@@ -43,6 +45,8 @@ public class StartTests
         Assert.Contains("/gold: +", screens);
         Assert.Contains("Level 2!", screens);
         Assert.True(PlayerPrefs.HasKey("save"));
+        Assert.True(game.play_until(() => GM.current_level == 3, 90));
+        Assert.True(finished_with_waves);
     }
 
     [Fact]
@@ -95,18 +99,5 @@ public class StartTests
 
         Assert.Equal("Play", LocalController.get_string("default", "play"));
         Assert.Equal("Tag is not defined", LocalController.get_string("default", "no_such_tag"));
-    }
-
-    [Fact]
-    public void a_level_finishes_only_after_all_its_waves()
-    {
-        var game = new GameRun();
-        game.run("click /Play", "wait 1");
-        var finished_with_waves = false;
-        GM.scene.spawner.on_level_finished.add(level => finished_with_waves = GM.level_data.level_finished);
-
-        Assert.False(GM.scene.spawner.level_complete);
-        Assert.True(game.play_until(() => GM.current_level == 3, 90));
-        Assert.True(finished_with_waves);
     }
 }

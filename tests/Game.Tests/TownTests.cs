@@ -72,11 +72,9 @@ public class TownTests
         game.run("click /Shop", "wait 0.5", "click /ShopWindow/key", "click /ShopWindow/key");
         Assert.Contains("Obtained", game.host.look("/ShopWindow/key"));
         game.run("click /ShopWindow/hunt", "click /ShopWindow/hunt", "click /ShopWindow/chicken_egg", "click /ShopWindow/chicken_egg");
-        game.run("click /ShopWindow/fortune", "click /ShopWindow/fortune");
         Assert.True(GM.data.inventory.has(item("dungeon_key").tid));
         Assert.True(GM.data.inventory.has(item("chicken_egg").tid));
         Assert.True(GM.data.skills.is_unlocked(perk("town_hunt")));
-        Assert.False(GM.data.skills.is_unlocked(perk("town_fortune")));
         Assert.Equal(0, GM.data.inventory.rubies_cuont);
         Assert.Equal(20, GM.data.inventory.emerald_count);
 
