@@ -136,6 +136,9 @@ public class TownTests
         GM.data.inventory.consume_item(GM.data.inventory.get_item(item("chicken_egg").tid));
         game.run("wait 0.5");
         Assert.NotNull(Object.FindObjectOfType<Chicken>());
+        var emeralds = GM.data.inventory.emerald_count;
+        GM.drop.emerald(new Vector3(2, -2, 0), 1);
+        Assert.True(game.wait_until(() => GM.data.inventory.emerald_count > emeralds, 5));
         for (int i = 0; i < 20; i++)
         {
             GM.pickup_coin(1);
