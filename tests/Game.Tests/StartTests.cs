@@ -33,6 +33,8 @@ public class StartTests
         var aim = GM.scene.aim;
         var finished_with_waves = false;
         GM.scene.spawner.on_level_finished.add(level => finished_with_waves = GM.level_data.level_finished);
+        game.run("hold /GUI/Toolbar/Stats 1", "click /GUI/Stats/Close");
+        Assert.Equal(aim, GM.scene.aim);
         game.run("hold /Field 1");
         Assert.NotEqual(aim, GM.scene.aim);
 
