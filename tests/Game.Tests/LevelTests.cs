@@ -125,7 +125,8 @@ public class LevelTests
         Assert.True(game.wait_until(() => GM.data.kills.get_value() > 0, 30));
         game.run("click /GUI/Toolbar/Stats");
         var screen = game.host.look("/GUI/Stats");
-        Assert.Contains("Kills", screen);
+        Assert.Matches(@"Kills\n[^\n]*value_field: [1-9]", screen);
+        Assert.DoesNotMatch(@"Playtime\n[^\n]*value_field: 00\n", screen);
         Assert.Contains("This run", screen);
         Assert.DoesNotContain("Total", screen);
         Assert.False(Engine.Find("/GUI/Stats/Tabs/Bestiary").activeSelf);

@@ -491,6 +491,7 @@ public class GM : CustomBehaviour
         {
             data.hp.heal((float)hp_regen.value * timeline.delta_time);
         }
+        data.playtime.change_value(timeline.delta_time);
         if (session.need_autosave && Scenes.is_gameplay)
         {
             session.save();
