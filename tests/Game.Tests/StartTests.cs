@@ -52,6 +52,20 @@ public class StartTests
     }
 
     [Fact]
+    public void a_critical_hit_takes_the_monster_hp()
+    {
+        var game = new GameRun();
+        game.run("click /Play", "wait 1");
+        Assert.True(game.play_until(() => GM.scene.spawner.closest_monster != null, 10));
+        var monster = GM.scene.spawner.closest_monster;
+        var hp = monster.normalized_hp;
+
+        GM.weapon_hit(monster.position, new Damage() { value = 0.5, critical = true }, monster);
+
+        Assert.True(monster.normalized_hp < hp);
+    }
+
+    [Fact]
     public void continue_restores_the_saved_game()
     {
         var first = new GameRun();
