@@ -125,7 +125,7 @@ public class Host
         var end = Input.mousePosition;
         for (int i = 1; i <= 5; i++)
         {
-            Input.mousePosition = Vector3.Lerp(start, end, i / 5f);
+            Input.mousePosition = Vector3.Lerp(start, end, i * i / 25f);
             frames(1);
         }
         Input.SetMouseButton(0, false);

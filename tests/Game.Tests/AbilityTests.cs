@@ -90,7 +90,25 @@ public class AbilityTests
         game.run("key Alpha3", "drag /GUI/AbilityWindow/list/row/c " + slot + "[2]");
         Assert.Equal("meteor", slot_name(2));
         Assert.Equal("autocast", slot_name(1));
-        Assert.Equal("weapon", slot_name(0));
+        Assert.Equal("attack", slot_name(0));
+    }
+
+    [Fact]
+    public void a_set_brings_back_the_abilities_it_held()
+    {
+        var game = play("autocast_perk", "meteor_perk", "practive_perk");
+        game.run("click /GUI/AbilitiesBtn", "click /GUI/AbilityWindow/set2", "drag /GUI/AbilityWindow/list/row/c " + icon + "[1]");
+        Assert.Equal("practive", slot_name(1));
+        game.run("click /GUI/AbilityWindow/set1");
+        Assert.Equal("autocast", slot_name(1));
+    }
+
+    [Fact]
+    public void the_weapon_tip_names_the_duration_of_its_ult()
+    {
+        var game = play("weapon_ult", "autocast_perk");
+        game.run("rclick " + icon);
+        Assert.Contains(": Duration", game.host.look("/UI/Tooltip"));
     }
 
     [Fact]
@@ -104,7 +122,9 @@ public class AbilityTests
         Assert.Contains("/GUI/Buffs/buff_icon(Clone)/timer: 10", game.host.look("/GUI/Buffs"));
         game.run("wait 5");
         Assert.Contains("/timer: 05", game.host.look("/GUI/Buffs"));
-        game.run("wait 3.5");
+        game.run("wait 4");
+        Assert.Equal(damage * 2, GM.damage_modifier.value);
+        game.run("wait 1.5");
         Assert.Equal("", game.host.look("/GUI/Buffs"));
         Assert.Equal(damage, GM.damage_modifier.value);
     }

@@ -90,6 +90,9 @@ public class InventoryTests
         game.run("click /GUI/InventoryTabs/All", "click /equipment(Clone)");
         Assert.Equal(61, GM.data.inventory.equipment_count);
         Assert.True(GM.data.buffs.has(GM.parameters.inventory_debuff.tid));
+
+        GM.level_data.start_level(30);
+        Assert.True(GM.level_data.is_boss_level);
     }
 
     [Fact]
@@ -195,8 +198,9 @@ public class InventoryTests
         Assert.Equal(3, Object.FindObjectsOfType<EquipmentDrop>().Length);
 
         var damage = GM.damage_modifier.value;
-        inventory.add(model<ConsumableModel>("war_totem"));
+        use("war_totem");
         Assert.Equal(damage * 1.1, GM.damage_modifier.value, 6);
+        Assert.Equal(1, inventory.get_item_count(model<ConsumableModel>("war_totem")));
 
         GM.data.gold.change_value(1000);
         GM.level_up_mastery(0);

@@ -31,6 +31,7 @@ public class LevelTests
         PlayerPrefs.DeleteAll();
 
         GM.hit_hero(null, 1e9f);
+        game.run("click /GUI/Toolbar/Levels");
         Assert.True(Engine.Find("/GUI/Death").activeSelf);
         Assert.True(GM.scene.wolf.is_dead);
         game.run("wait 4");
@@ -43,6 +44,8 @@ public class LevelTests
         Assert.Equal(0, GM.data.config.get_difficulty());
         Assert.True(PlayerPrefs.HasKey("save"));
         Assert.Contains("Level 2!", game.host.look("/GUI/LevelUp"));
+        game.run("click /GUI/Toolbar/Levels");
+        Assert.DoesNotContain("Level 1", game.host.look("/GUI/Levels"));
     }
 
     [Fact]
