@@ -160,7 +160,7 @@ public class Host
             return "no active object at " + path + "\n";
         }
         var shape = target.GetComponent<Collider2D>();
-        if (shape == null)
+        if (shape == null || !shape.enabled)
         {
             return "no collider at " + path + "\n";
         }

@@ -148,6 +148,20 @@ public class InventoryTests
     }
 
     [Fact]
+    public void the_wheel_scrolls_a_long_list_and_the_tip_shows_the_item_then_under_the_mouse()
+    {
+        var game = play();
+        for (int i = 1; i <= 35; i++)
+        {
+            GM.data.inventory.add(new Equipment(model<EquipmentModel>("ring"), i, 7));
+        }
+        game.run("click /GUI/Toolbar/Inventory", $"click {first}");
+        Assert.Contains("Level 1\n", game.host.look("/UI/Tooltip"));
+        game.run("scroll -1", "wait 1", "scroll -1", "wait 1");
+        Assert.Contains("Level 7\n", game.host.look("/UI/Tooltip"));
+    }
+
+    [Fact]
     public void modifier_data_round_trips_values_that_print_with_a_fraction()
     {
         var data = new ParameterModifier.ModData();
