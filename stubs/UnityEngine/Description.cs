@@ -101,19 +101,7 @@ namespace UnityEngine
 
         internal Object Resolve(string path, Type type) => path.StartsWith("/") ? Pick(Find(path), type) : Resources.Load(path, type);
 
-        GameObject Find(string path)
-        {
-            GameObject found = prefab ? roots[0] : null;
-            IEnumerable<GameObject> level = prefab ? Children(found) : roots;
-            foreach (string name in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
-            {
-                found = level.FirstOrDefault(go => go.name == name);
-                if (found == null)
-                    return null;
-                level = Children(found);
-            }
-            return found;
-        }
+        GameObject Find(string path) => prefab ? Engine.Find(path, Children(roots[0]), roots[0]) : Engine.Find(path, roots, null);
 
         static IEnumerable<GameObject> Children(GameObject go) => go.transform.Cast<Transform>().Select(t => t.gameObject);
 

@@ -121,10 +121,10 @@ namespace UnityEngine
                 DestroyImmediate(root);
         }
 
-        internal static GameObject Find(string path)
+        internal static GameObject Find(string path) => Find(path, Roots, null);
+
+        internal static GameObject Find(string path, IEnumerable<GameObject> level, GameObject found)
         {
-            GameObject found = null;
-            IEnumerable<GameObject> level = Roots;
             foreach (string part in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
             {
                 int open = part.LastIndexOf('['), index = 0;
