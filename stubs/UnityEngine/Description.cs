@@ -42,8 +42,8 @@ namespace UnityEngine
             asset.name = name;
             created(asset);
             JsonUtility.ReadFields(json, asset.GetType(), asset, new Description(false));
-            Send(asset, "Awake");
-            Send(asset, "OnEnable");
+            Engine.Send(asset, "Awake");
+            Engine.Send(asset, "OnEnable");
             return asset;
         }
 
@@ -134,19 +134,6 @@ namespace UnityEngine
             foreach (JToken call in calls)
                 e.AddPersistentCall(Resolve((string)call["target"], typeof(GameObject)), (string)call["method"], (call["arg"] as JValue)?.Value);
             return e;
-        }
-
-        static void Send(Object target, string method)
-        {
-            for (Type type = target.GetType(); type != null; type = type.BaseType)
-            {
-                MethodInfo found = type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                if (found != null)
-                {
-                    found.Invoke(target, null);
-                    return;
-                }
-            }
         }
 
         static Type TypeOf(string name)

@@ -262,8 +262,8 @@ namespace UnityEngine
             EndLoad();
             if (root is null)
             {
-                Call(result, Method(result.GetType(), "Awake", 0), null);
-                Call(result, Method(result.GetType(), "OnEnable", 0), null);
+                Send(result, "Awake");
+                Send(result, "OnEnable");
             }
             return result;
         }
@@ -334,6 +334,8 @@ namespace UnityEngine
                 messages[type] = found = Array.ConvertAll(lifecycle, name => Method(type, name, 0));
             return found;
         }
+
+        internal static void Send(Object target, string method) => Call(target, Method(target.GetType(), method, 0), null);
 
         static MethodInfo Method(Type type, string name, int count)
         {
