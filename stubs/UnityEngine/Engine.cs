@@ -195,12 +195,7 @@ namespace UnityEngine
 
         static bool Active(MonoBehaviour b)
         {
-            if (b.dying || b.destroyed || !b.gameObject.activeInHierarchy)
-                return false;
-            Transform root = b.transform;
-            while (root.parent != null)
-                root = root.parent;
-            return !root.gameObject.is_asset;
+            return !b.dying && !b.destroyed && Physics2DWorld.InScene(b.gameObject);
         }
 
         internal static void Destroy(Object obj)
