@@ -27,7 +27,12 @@ public class GameRun
 
     public string run(params string[] lines)
     {
-        return string.Concat(lines.Select(host.run));
+        return string.Concat(lines.Select(line => host.run(line) + skip_comics()));
+    }
+
+    string skip_comics()
+    {
+        return UnityEngine.Object.FindObjectOfType<Comics>() == null ? "" : host.run("key Escape");
     }
 
     public bool play_until(Func<bool> done, float seconds)
@@ -54,6 +59,7 @@ public class GameRun
         for (float t = 0; t < seconds && !done(); t += 0.5f)
         {
             host.wait(0.5f);
+            skip_comics();
         }
         return done();
     }

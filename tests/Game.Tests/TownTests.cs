@@ -23,8 +23,10 @@ public class TownTests
     {
         var game = new GameRun();
         game.run("click /Play", "wait 1");
+        GM.model_filter.enabled = false;
         GM.session.soft_reset();
         game.run("wait 0.5");
+        GM.model_filter.enabled = true;
         return game;
     }
 
@@ -138,7 +140,7 @@ public class TownTests
         Assert.NotNull(Object.FindObjectOfType<Chicken>());
         var emeralds = GM.data.inventory.emerald_count;
         GM.drop.emerald(new Vector3(2, -2, 0), 1);
-        Assert.True(game.wait_until(() => GM.data.inventory.emerald_count > emeralds, 5));
+        Assert.True(game.play_until(() => GM.data.inventory.emerald_count > emeralds, 10));
         for (int i = 0; i < 20; i++)
         {
             GM.pickup_coin(1);

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Text;
 using UnityEngine;
 
@@ -12,8 +13,7 @@ public class SaveApi
 
     public void save(PlayerSave data)
     {
-        var str = Encryptor.crypt(JsonUtility.ToJson(data), crypt_key);
-        PlayerPrefs.SetString(save_key, Convert.ToBase64String(Encoding.UTF8.GetBytes(str)));
+        PlayerPrefs.SetString(save_key, serialize(data));
         PlayerPrefs.Save();
         on_game_saved.dispatch(true);
     }
@@ -38,18 +38,29 @@ public class SaveApi
         on_loaded(str);
     }
 
+    static string serialize(PlayerSave data)
+    {
+        return Convert.ToBase64String(Encoding.UTF8.GetBytes(Encryptor.crypt(JsonUtility.ToJson(data), crypt_key)));
+    }
+
     public string deserialize(string str)
     {
         return Encryptor.crypt(Encoding.UTF8.GetString(Convert.FromBase64String(str)), crypt_key);
     }
 
+    static string local_path => Path.Combine(Application.persistentDataPath, SettingsWindow.local_save);
+
     public static void export()
     {
-        ClipboardHelper.clipBoard = PlayerPrefs.GetString(save_key, string.Empty);
+        GM.data.sign();
+        var str = serialize(GM.data);
+        ClipboardHelper.clipBoard = str;
+        Directory.CreateDirectory(Path.GetDirectoryName(local_path));
+        File.WriteAllText(local_path, str);
     }
 
     public static void import(Action<string> on_loaded)
     {
-        on_loaded(ClipboardHelper.clipBoard);
+        on_loaded(File.Exists(local_path) ? File.ReadAllText(local_path) : null);
     }
 }
