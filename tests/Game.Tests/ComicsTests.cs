@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 [Collection("game")]
@@ -40,6 +41,7 @@ public class ComicsTests
         Assert.Equal("/GUI/Tutorials/Mastery/text: Click the mastery to level it up\n", game.host.look("/GUI/Tutorials"));
         Assert.True(Core.Layer.main.is_paused);
         game.run("click /GUI/Tutorials/Mastery/text");
+        Assert.True(Engine.Find("/Field").GetComponent<Collider2D>().OverlapPoint(GM.scene.aim));
         Assert.Equal("", game.host.look("/GUI/Tutorials"));
         Assert.False(Core.Layer.main.is_paused);
         Assert.Equal(1, GM.data.tutorial_index);
