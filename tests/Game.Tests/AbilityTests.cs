@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 [Collection("game")]
 public class AbilityTests
@@ -14,7 +15,7 @@ public class AbilityTests
         Object.FindObjectOfType<TutorialManager>().enabled = false;
         foreach (var perk in perks)
         {
-            GM.learn_skill((SkillModel)GM.models.get_model(perk));
+            GM.learn_skill(model<SkillModel>(perk));
         }
         game.run("wait 0.2");
         return game;
@@ -57,7 +58,7 @@ public class AbilityTests
         game.run("rclick " + icon + "[1]");
         Assert.False(meteor.automode());
 
-        GM.learn_skill((SkillModel)GM.models.get_model("autocast_perk"));
+        GM.learn_skill(model<SkillModel>("autocast_perk"));
         game.run("wait 0.2");
         Assert.Equal("autocast", slot_name(2));
         Assert.True(GM.autocast_enabled);
@@ -133,8 +134,8 @@ public class AbilityTests
     public void buffs_prolong_or_reset_as_their_model_says_and_the_permanent_debuff_stays()
     {
         var game = play();
-        var swiftness = (BuffModel)GM.models.get_model("swiftness");
-        var rage = (BuffModel)GM.models.get_model("rage");
+        var swiftness = model<BuffModel>("swiftness");
+        var rage = model<BuffModel>("rage");
         GM.data.buffs.activate_buff(swiftness);
         GM.data.buffs.activate_buff(rage);
         GM.data.buffs.activate_buff(GameParams.instance.inventory_debuff);

@@ -1,14 +1,10 @@
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 [Collection("game")]
 public class CheatTests
 {
-    static T model<T>(string name) where T : ItemModel
-    {
-        return (T)GM.models.get_model(name);
-    }
-
     static void skip_intro(GameRun game)
     {
         game.run("wait 1", "key Escape");

@@ -25,6 +25,11 @@ public class GameRun
         host.boot();
     }
 
+    public static T model<T>(string name) where T : ItemModel
+    {
+        return (T)GM.models.get_model(name);
+    }
+
     public string run(params string[] lines)
     {
         return string.Concat(lines.Select(line => host.run(line) + skip_comics()));

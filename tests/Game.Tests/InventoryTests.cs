@@ -2,17 +2,13 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 [Collection("game")]
 public class InventoryTests
 {
     const string window = "/GUI/Inventory";
     const string first = "/GUI/Inventory/List/R0/I0";
-
-    static T model<T>(string name) where T : ItemModel
-    {
-        return (T)GM.models.get_model(name);
-    }
 
     static Equipment equipment(string name)
     {

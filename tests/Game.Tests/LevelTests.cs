@@ -3,15 +3,11 @@ using System.Globalization;
 using System.Text;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 [Collection("game")]
 public class LevelTests
 {
-    static T model<T>(string name) where T : ItemModel
-    {
-        return (T)GM.models.get_model(name);
-    }
-
     static void move_save_time(double hours)
     {
         var json = Services.save_api.deserialize(PlayerPrefs.GetString("save", ""));

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 [Collection("game")]
 public class ProgressionTests
@@ -13,11 +14,6 @@ public class ProgressionTests
         var game = new GameRun();
         game.run("click /Play", "wait 1");
         return game;
-    }
-
-    static SkillModel skill(string name)
-    {
-        return (SkillModel)GM.models.get_model(name);
     }
 
     [Fact]
@@ -55,37 +51,37 @@ public class ProgressionTests
         GM.data.gold.change_value(20);
         game.run("wait 0.5", "click " + mastery, "wait 0.5");
         Assert.Contains("Click the perk to learn it", game.host.look("/GUI/Tutorials"));
-        Assert.DoesNotContain(skill("keen_eye"), GM.model_filter.skills);
+        Assert.DoesNotContain(model<SkillModel>("keen_eye"), GM.model_filter.skills);
         var damage = GM.damage_modifier.value;
         game.run("click " + perk, "wait 0.1");
 
-        Assert.True(GM.data.skills.has(skill("sharp_claws").tid));
+        Assert.True(GM.data.skills.has(model<SkillModel>("sharp_claws").tid));
         Assert.Equal(5, GM.data.gold.get_value());
         Assert.Equal(damage * 1.5, GM.damage_modifier.value, 6);
         Assert.Equal(2, GM.data.tutorial_index);
 
         GM.data.kills.change_value(10);
         game.run("wait 0.5", "click /GUI/Bottom/Skills/grid/open");
-        var keen_eye = "/GUI/Perks/list/row0/i" + Enumerable.Range(0, 3).First(i => GM.scene.gui.perk_window.get_skill_to_show(i) == skill("keen_eye").tid);
+        var keen_eye = "/GUI/Perks/list/row0/i" + Enumerable.Range(0, 3).First(i => GM.scene.gui.perk_window.get_skill_to_show(i) == model<SkillModel>("keen_eye").tid);
         game.run("click " + keen_eye);
         Assert.Contains("Keen Eye", game.host.look("/UI/Tooltip"));
-        Assert.False(GM.data.skills.has(skill("keen_eye").tid));
+        Assert.False(GM.data.skills.has(model<SkillModel>("keen_eye").tid));
 
         GM.data.gold.change_value(100);
         var crit = GM.crit_chance.value;
         game.run("wait 0.1", "click " + keen_eye, "wait 0.1");
-        Assert.True(GM.data.skills.has(skill("keen_eye").tid));
+        Assert.True(GM.data.skills.has(model<SkillModel>("keen_eye").tid));
         Assert.Equal(crit + 0.1, GM.crit_chance.value, 6);
         game.run("click /GUI/Perks/tabs/owned");
         var window = GM.scene.gui.perk_window;
-        Assert.Contains(skill("keen_eye").tid, Enumerable.Range(0, window.icon_count).Select(window.get_skill_to_show));
+        Assert.Contains(model<SkillModel>("keen_eye").tid, Enumerable.Range(0, window.icon_count).Select(window.get_skill_to_show));
     }
 
     [Fact]
     public void achievements_unlock_by_their_requirements_and_the_window_lists_them()
     {
         var game = play();
-        var first_blood = (AchievmentModel)GM.models.get_model("first_blood");
+        var first_blood = model<AchievmentModel>("first_blood");
         var damage = GM.achievment_damage.value;
         GM.data.kills.change_value(3);
         game.run("wait 0.5");
@@ -124,14 +120,14 @@ public class ProgressionTests
         Assert.Equal(0, GM.parameters.mastery_max_count(0, might.get_level(), 1.15));
         Assert.True(might.get_level() > 20);
 
-        Assert.False(skill("keen_eye").meets_the_equirements());
-        GM.learn_skill(skill("sharp_claws"));
-        Assert.False(skill("keen_eye").meets_the_equirements());
+        Assert.False(model<SkillModel>("keen_eye").meets_the_equirements());
+        GM.learn_skill(model<SkillModel>("sharp_claws"));
+        Assert.False(model<SkillModel>("keen_eye").meets_the_equirements());
         GM.data.kills.change_value(10);
-        Assert.True(skill("keen_eye").meets_the_equirements());
+        Assert.True(model<SkillModel>("keen_eye").meets_the_equirements());
 
-        GM.learn_skill(skill("second_mastery"));
-        GM.learn_skill(skill("fury_mastery"));
+        GM.learn_skill(model<SkillModel>("second_mastery"));
+        GM.learn_skill(model<SkillModel>("fury_mastery"));
         game.run("wait 0.1");
         Assert.Contains("level: 1", game.host.look("/GUI/Bottom"));
         game.run("scroll -1", "wait 0.1");

@@ -1,15 +1,12 @@
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 [Collection("game")]
 public class ShopTests
 {
     const string row = "/GUI/Shop/list/row/";
 
-    static T model<T>(string name) where T : ItemModel
-    {
-        return (T)GM.models.get_model(name);
-    }
 
     static int count(string name)
     {

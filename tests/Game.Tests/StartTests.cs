@@ -1,15 +1,11 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 [Collection("game")]
 public class StartTests
 {
-    static SkillModel skill(string name)
-    {
-        return (SkillModel)GM.models.get_model(name);
-    }
-
     [Fact]
     public void new_game_starts_with_the_required_and_new_game_skills_and_the_weapon()
     {
@@ -19,8 +15,8 @@ public class StartTests
         game.run("click /Play", "wait 1");
 
         Assert.True(Scenes.is_gameplay);
-        Assert.True(GM.data.skills.has(skill("weapon_skill").tid));
-        Assert.True(GM.data.skills.has(skill("first_mastery").tid));
+        Assert.True(GM.data.skills.has(model<SkillModel>("weapon_skill").tid));
+        Assert.True(GM.data.skills.has(model<SkillModel>("first_mastery").tid));
         Assert.NotNull(GM.data.abilities.get_active(0));
         Assert.Contains("Level 1", game.host.look("/GUI"));
     }

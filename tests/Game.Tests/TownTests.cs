@@ -1,24 +1,10 @@
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 [Collection("game")]
 public class TownTests
 {
-    static ConsumableModel item(string name)
-    {
-        return GM.models.get_model(name) as ConsumableModel;
-    }
-
-    static SkillModel perk(string name)
-    {
-        return GM.models.get_model(name) as SkillModel;
-    }
-
-    static AchievmentModel achievment(string name)
-    {
-        return GM.models.get_model(name) as AchievmentModel;
-    }
-
     static GameRun town()
     {
         var game = new GameRun();
@@ -39,11 +25,11 @@ public class TownTests
         Assert.Equal("no active object at /SoftReset/escape\n", game.run("click /SoftReset/escape"));
         game.run("click /SoftReset/close");
 
-        GM.learn_skill(perk("soft_reset_unlock"));
-        GM.learn_skill(perk("town_hunt"));
+        GM.learn_skill(model<SkillModel>("soft_reset_unlock"));
+        GM.learn_skill(model<SkillModel>("town_hunt"));
         GM.data.masteries.get_by_index(0).set_level(650);
         GM.data.recalculate_damage();
-        GM.data.inventory.add(item("ruby_raw"), 3);
+        GM.data.inventory.add(model<ConsumableModel>("ruby_raw"), 3);
         GM.data.gold.change_value(500);
         game.run("click /Escape");
         var panel = game.host.look("/SoftReset");
@@ -58,32 +44,32 @@ public class TownTests
         Assert.Equal(0, GM.data.inventory.raw_ruby_count);
         Assert.Equal(1, GM.data.mastery_level.get_value());
         Assert.Equal(0, GM.data.gold.get_value());
-        Assert.True(GM.data.skills.has(perk("soft_reset_unlock").tid));
-        Assert.False(GM.data.skills.has(perk("town_hunt").tid));
+        Assert.True(GM.data.skills.has(model<SkillModel>("soft_reset_unlock").tid));
+        Assert.False(GM.data.skills.has(model<SkillModel>("town_hunt").tid));
     }
 
     [Fact]
     public void town_sells_perks_and_items_raises_bonds_and_the_lair_leads_to_the_next_run()
     {
         var game = town();
-        GM.data.inventory.add(item("ruby"), 6);
-        GM.data.inventory.add(item("emerald"), 20);
+        GM.data.inventory.add(model<ConsumableModel>("ruby"), 6);
+        GM.data.inventory.add(model<ConsumableModel>("emerald"), 20);
         game.run("click /House");
         Assert.Contains("Nobody opens", game.host.look());
 
         game.run("click /Shop", "wait 0.5", "click /ShopWindow/key", "click /ShopWindow/key");
         Assert.Contains("Obtained", game.host.look("/ShopWindow/key"));
         game.run("click /ShopWindow/hunt", "click /ShopWindow/hunt", "click /ShopWindow/chicken_egg", "click /ShopWindow/chicken_egg");
-        Assert.True(GM.data.inventory.has(item("dungeon_key").tid));
-        Assert.True(GM.data.inventory.has(item("chicken_egg").tid));
-        Assert.True(GM.data.skills.is_unlocked(perk("town_hunt")));
+        Assert.True(GM.data.inventory.has(model<ConsumableModel>("dungeon_key").tid));
+        Assert.True(GM.data.inventory.has(model<ConsumableModel>("chicken_egg").tid));
+        Assert.True(GM.data.skills.is_unlocked(model<SkillModel>("town_hunt")));
         Assert.Equal(0, GM.data.inventory.rubies_cuont);
         Assert.Equal(20, GM.data.inventory.emerald_count);
 
-        GM.unlock_achievment(achievment("escapee"));
+        GM.unlock_achievment(model<AchievmentModel>("escapee"));
         game.run("click /ShopWindow", "wait 0.5", "click /Nest", "wait 0.5");
         Assert.Equal("no active object at /NestWindow/bat\n", game.run("click /NestWindow/bat"));
-        GM.data.inventory.add(item("ruby"), 1);
+        GM.data.inventory.add(model<ConsumableModel>("ruby"), 1);
         game.run("click /NestWindow/chicken", "click /NestWindow/chicken");
         Assert.Equal(1, GM.data.pets.get_pet(0).bond);
         Assert.Equal(18, GM.data.inventory.emerald_count);
@@ -91,8 +77,8 @@ public class TownTests
         game.run("click /NestWindow", "wait 0.5", "click /Lair", "wait 0.5", "click /LairWindow/enter", "wait 1");
         Assert.True(Scenes.is_gameplay);
         Assert.True(GM.data.abilities.is_valid_slot(0));
-        Assert.Contains(perk("town_hunt"), GM.model_filter.skills);
-        Assert.DoesNotContain(perk("town_fortune"), GM.model_filter.skills);
+        Assert.Contains(model<SkillModel>("town_hunt"), GM.model_filter.skills);
+        Assert.DoesNotContain(model<SkillModel>("town_fortune"), GM.model_filter.skills);
         game.run("click /Escape");
         Assert.Contains("/SoftReset/escape: Escape", game.host.look("/SoftReset"));
     }
@@ -103,23 +89,23 @@ public class TownTests
         var game = town();
         var fortune = Engine.Find("/ShopWindow/fortune").GetComponent<ModelPurchaseBtn>();
         var chicken = Engine.Find("/NestWindow/chicken").GetComponent<EggTierButton>();
-        GM.data.inventory.add(item("emerald"), 100);
-        GM.data.inventory.add(item("ruby"), 100);
+        GM.data.inventory.add(model<ConsumableModel>("emerald"), 100);
+        GM.data.inventory.add(model<ConsumableModel>("ruby"), 100);
         fortune.click();
-        Assert.False(GM.data.skills.is_unlocked(perk("town_fortune")));
-        GM.unlock_achievment(achievment("escapee"));
+        Assert.False(GM.data.skills.is_unlocked(model<SkillModel>("town_fortune")));
+        GM.unlock_achievment(model<AchievmentModel>("escapee"));
         fortune.click();
-        Assert.True(GM.data.skills.is_unlocked(perk("town_fortune")));
+        Assert.True(GM.data.skills.is_unlocked(model<SkillModel>("town_fortune")));
         fortune.click();
         Assert.Equal(95, GM.data.inventory.emerald_count);
 
-        GM.data.inventory.add(item("chicken_egg"), 1);
+        GM.data.inventory.add(model<ConsumableModel>("chicken_egg"), 1);
         game.run("click /Nest", "wait 0.5");
         chicken.click();
         chicken.click();
         Assert.Equal(1, GM.data.pets.get_pet(0).bond);
-        GM.unlock_achievment(achievment("wanderer"));
-        GM.unlock_achievment(achievment("veteran"));
+        GM.unlock_achievment(model<AchievmentModel>("wanderer"));
+        GM.unlock_achievment(model<AchievmentModel>("veteran"));
         chicken.click();
         chicken.click();
         chicken.click();
@@ -133,9 +119,9 @@ public class TownTests
     {
         var game = new GameRun();
         game.run("click /Play", "wait 1");
-        GM.data.inventory.add(item("chicken_egg"), 1);
-        GM.data.inventory.add(item("bat_egg"), 1);
-        GM.data.inventory.consume_item(GM.data.inventory.get_item(item("chicken_egg").tid));
+        GM.data.inventory.add(model<ConsumableModel>("chicken_egg"), 1);
+        GM.data.inventory.add(model<ConsumableModel>("bat_egg"), 1);
+        GM.data.inventory.consume_item(GM.data.inventory.get_item(model<ConsumableModel>("chicken_egg").tid));
         game.run("wait 0.5");
         Assert.NotNull(Object.FindObjectOfType<Chicken>());
         var emeralds = GM.data.inventory.emerald_count;
@@ -158,7 +144,7 @@ public class TownTests
         Assert.NotNull(Object.FindObjectOfType<BatPet>());
         Assert.Equal(0, GM.data.pets.get_level());
 
-        GM.learn_skill(perk("meteor_perk"));
+        GM.learn_skill(model<SkillModel>("meteor_perk"));
         game.run("key Alpha2", "wait 0.5");
         Assert.True(GM.data.pets.get_xp() > 0);
         GM.session.save();
