@@ -16,13 +16,5 @@ public static class MainCamera
         }
     }
 
-    public static Vector3 mouse
-    {
-        get
-        {
-            var pos = self.ScreenToWorldPoint(Input.mousePosition);
-            pos.z = 0;
-            return pos;
-        }
-    }
+    public static Vector3 mouse => GM.mouse_position;
 }

@@ -1,8 +1,6 @@
-namespace Localization
-{
+namespace Localization {
     [System.Serializable]
-    public abstract class Groups<T>
-    {
+    public abstract class Groups<T> {
         public abstract void add_group(string group_name, int index);
         public abstract void rename_group(string group_name, int index);
         public abstract void remove_group(int index);

@@ -1,4 +1,3 @@
-public interface ILocalizable
-{
+public interface ILocalizable {
     void on_data_update();
 }

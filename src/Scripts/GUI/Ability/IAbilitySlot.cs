@@ -1,7 +1,6 @@
 using UnityEngine;
 
-public interface IAbilitySlot
-{
+public interface IAbilitySlot {
     Bounds get_bounds();
     GameObject get_object();
     int get_slot_index();

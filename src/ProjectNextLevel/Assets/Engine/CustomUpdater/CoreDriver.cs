@@ -1,9 +1,7 @@
 using UnityEngine;
 
-public class CoreDriver : MonoBehaviour
-{
-    void Update()
-    {
-        Core.Updater.update();
-    }
+public class CoreDriver : MonoBehaviour {
+	void Update() {
+		Core.Updater.update();
+	}
 }

@@ -1,8 +1,7 @@
-public interface ICustomBehavior
-{
-    Core.Layer timeline { get; }
-    bool can_be_updated { get; }
-    bool exists { get; }
-    void update_frame();
-    void on_pause();
+public interface ICustomBehavior {
+	Core.Layer timeline { get; }
+	bool can_be_updated { get; }
+	bool exists { get; }
+	void update_frame();
+	void on_pause();
 }
