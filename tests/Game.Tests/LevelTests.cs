@@ -25,6 +25,10 @@ public class LevelTests
         GM.change_level(3);
         GM.data.config.next_wave_mode();
         PlayerPrefs.DeleteAll();
+        GM.hit_hero(null, 10);
+        game.run("click /GUI/PlayerHp");
+        Assert.Contains("40/50", game.host.look("/GUI/PlayerHp"));
+        Assert.Equal(0.8f, Engine.Find("/GUI/PlayerHp/bar").transform.localScale.x, 3);
 
         GM.hit_hero(null, 1e9f);
         game.run("click /GUI/Toolbar/Levels");
@@ -36,6 +40,9 @@ public class LevelTests
         Assert.False(GM.scene.wolf.is_dead);
         Assert.Equal(2, GM.current_level);
         Assert.Equal(1, GM.data.hp.normalized);
+        game.run("click /GUI/PlayerHp");
+        Assert.Contains("50/50", game.host.look("/GUI/PlayerHp"));
+        Assert.Equal(1f, Engine.Find("/GUI/PlayerHp/bar").transform.localScale.x);
         Assert.Equal(1, GM.data.deaths.get_value());
         Assert.Equal(0, GM.data.config.get_difficulty());
         Assert.True(PlayerPrefs.HasKey("save"));

@@ -134,15 +134,17 @@ public class TownTests
         Assert.Equal(1, GM.data.pets.get_level());
 
         game.run("click /GUI/Bottom/Skills/grid/open", "click /GUI/Perks/tabs/pet");
-        var screen = game.host.look("/PetScreen");
+        var screen = game.host.look("/GUI/Perks/PetScreen");
         Assert.Contains("Pet level 2", screen);
         Assert.Contains("Bond 1", screen);
-        game.run("click /PetScreen/eggs/egg1", "click /PetScreen/eggs/egg1");
+        game.run("click /GUI/Perks/PetScreen/eggs/egg1");
         Assert.Contains("summon another?", game.host.look("/UI/Dialog"));
         game.run("click /UI/Dialog/yes", "wait 0.5");
         Assert.Null(Object.FindObjectOfType<Chicken>());
         Assert.NotNull(Object.FindObjectOfType<BatPet>());
         Assert.Equal(0, GM.data.pets.get_level());
+        game.run("click /GUI/Perks/close");
+        Assert.DoesNotContain("Pet level", game.host.look());
 
         GM.learn_skill(model<SkillModel>("meteor_perk"));
         game.run("key Alpha2", "wait 0.5");
