@@ -137,10 +137,15 @@ public class LevelTests
         Assert.DoesNotContain("Total", screen);
         Assert.False(Engine.Find("/GUI/Stats/Tabs/Bestiary").activeSelf);
 
+        var slug = GM.monsters[0].info.identifier;
+        var slugs = GM.data.monsters.kill_count(slug);
+        var boss = GM.scene.spawner.spawn(Resources.Load<Unit>("prefabs/monsters/slug_boss"), new Vector3(4, -2.7f, 0));
+        boss.take_damage(GM.get_damage(1e12));
+        Assert.Equal(slugs + 1, GM.data.monsters.kill_count(slug));
         GM.add_item(model<ConsumableModel>("bestiary"));
         game.run("click /GUI/Stats/Close", "click /GUI/Toolbar/Stats", "click /GUI/Stats/Tabs/Bestiary");
-        var slug = GM.monsters[0].info.identifier;
-        Assert.True(GM.data.monsters.kill_count(slug) > 0);
+        game.run("click /GUI/Stats/Bestiary/List/Row/Icon1");
+        Assert.DoesNotContain("kills: ", game.host.look("/GUI/Stats/Bestiary"));
         game.run("click /GUI/Stats/Bestiary/List/Row/Icon0");
         screen = game.host.look("/GUI/Stats/Bestiary/Info");
         Assert.Contains("kills: " + GM.data.monsters.kill_count(slug), screen);
