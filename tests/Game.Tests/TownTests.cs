@@ -41,6 +41,7 @@ public class TownTests
         Assert.True(Scenes.is_outside);
         Assert.Equal(1, GM.data.resets);
         Assert.Equal(5, GM.data.inventory.rubies_cuont);
+        Assert.Equal("Rubies add 50% damage", model<ConsumableModel>("ruby").get_description());
         Assert.Equal(0, GM.data.inventory.raw_ruby_count);
         Assert.Equal(1, GM.data.mastery_level.get_value());
         Assert.Equal(0, GM.data.gold.get_value());
