@@ -58,9 +58,9 @@ public class TownTests
         game.run("click /House");
         Assert.Contains("Nobody opens", game.host.look());
 
-        game.run("click /Shop", "wait 0.5", "click /ShopWindow/key", "click /ShopWindow/key");
+        game.run("click /Shop", "wait 0.5", "click /ShopWindow/key");
         Assert.Contains("Obtained", game.host.look("/ShopWindow/key"));
-        game.run("click /ShopWindow/hunt", "click /ShopWindow/hunt", "click /ShopWindow/chicken_egg", "click /ShopWindow/chicken_egg");
+        game.run("click /ShopWindow/hunt", "click /ShopWindow/chicken_egg");
         Assert.True(GM.data.inventory.has(model<ConsumableModel>("dungeon_key").tid));
         Assert.True(GM.data.inventory.has(model<ConsumableModel>("chicken_egg").tid));
         Assert.True(GM.data.skills.is_unlocked(model<SkillModel>("town_hunt")));
@@ -71,7 +71,7 @@ public class TownTests
         game.run("click /ShopWindow", "wait 0.5", "click /Nest", "wait 0.5");
         Assert.Equal("no active object at /NestWindow/bat\n", game.run("click /NestWindow/bat"));
         GM.data.inventory.add(model<ConsumableModel>("ruby"), 1);
-        game.run("click /NestWindow/chicken", "click /NestWindow/chicken");
+        game.run("click /NestWindow/chicken");
         Assert.Equal(1, GM.data.pets.get_pet(0).bond);
         Assert.Equal(18, GM.data.inventory.emerald_count);
 
