@@ -31,17 +31,23 @@ public class ProgressionTests
         Assert.True(GM.data.damage.get_value() > damage);
         Assert.Contains("mastery_button(Clone)/level: 1", game.host.look("/GUI/Bottom"));
         Assert.DoesNotContain("Click the mastery", game.host.look("/GUI"));
+        Assert.DoesNotContain(model<SkillModel>("might_novice"), GM.model_filter.skills);
 
         game.run("click /GUI/Bottom/Masteries/count", "click " + mastery, "wait 0.1");
         Assert.Equal(11, might.get_level());
         Assert.Equal(995 - GM.parameters.mastery_cost(0, 1, 11, 1.15), GM.data.gold.get_value(), 6);
         Assert.Matches(@"/message(\[\d+\])?: \+10", game.host.look());
+        Assert.Contains(model<SkillModel>("might_novice"), GM.model_filter.skills);
 
         game.run("click " + mastery + "[1]");
         Assert.True(GM.scene.gui.perk_window.gameObject.activeSelf);
         Assert.Equal(2, GM.scene.gui.perk_window.icon_count);
         game.run("click /GUI/Perks/list/row0/i0", "wait 0.1");
         Assert.Equal(2, GM.data.masteries.count);
+        game.run("click /GUI/Perks/trees/might", "click /GUI/MasteryTree/icons/t0");
+        Assert.Contains("Might Novice", game.host.look("/UI/Tooltip"));
+        Assert.Contains("Might level 10", game.host.look("/UI/Tooltip"));
+        Assert.False(Engine.Find("/GUI/MasteryTree/icons/t1").activeSelf);
     }
 
     [Fact]
