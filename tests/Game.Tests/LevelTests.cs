@@ -139,6 +139,7 @@ public class LevelTests
 
         var slug = GM.monsters[0].info.identifier;
         var slugs = GM.data.monsters.kill_count(slug);
+        Assert.True(slugs > 0);
         var boss = GM.scene.spawner.spawn(Resources.Load<Unit>("prefabs/monsters/slug_boss"), new Vector3(4, -2.7f, 0));
         boss.take_damage(GM.get_damage(1e12));
         Assert.Equal(slugs + 1, GM.data.monsters.kill_count(slug));
