@@ -12,6 +12,7 @@ public class Host
 {
     public const float step = 1f / 30f;
     static readonly string[] scene_names = { "startup", "cleanscene", "gameplay", "outside" };
+    static readonly Dictionary<string, int> arguments = new Dictionary<string, int> { { "wait", 1 }, { "click", 1 }, { "rclick", 1 }, { "drag", 2 }, { "hold", 2 }, { "key", 1 }, { "scroll", 1 } };
 
     public void boot()
     {
@@ -34,6 +35,10 @@ public class Host
         if (words.Length == 0 || words[0].StartsWith("#"))
         {
             return "";
+        }
+        if (arguments.TryGetValue(words[0], out var count) && words.Length <= count)
+        {
+            return "missing argument: " + line.Trim() + "\n";
         }
         switch (words[0])
         {

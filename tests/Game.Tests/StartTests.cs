@@ -11,6 +11,7 @@ public class StartTests
     {
         var game = new GameRun();
         Assert.Contains("/Play/label: Play", game.host.look());
+        Assert.Equal("missing argument: wait\nmissing argument: click\n", game.run("wait", "click"));
 
         game.run("click /Play", "wait 1");
 
