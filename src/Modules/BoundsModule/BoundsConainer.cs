@@ -98,9 +98,9 @@ public class BoundsConainer : UIBounds
             case Pivot.top_right:
                 return new Vector2(1, 1);
             case Pivot.bottom_left:
-                return new Vector2(1, -1);
-            case Pivot.bottom_right:
                 return new Vector2(-1, -1);
+            case Pivot.bottom_right:
+                return new Vector2(1, -1);
         }
 
         return Vector2.zero;
@@ -125,9 +125,9 @@ public class BoundsConainer : UIBounds
             case Pivot.top_right:
                 return new Vector2(width, height);
             case Pivot.bottom_left:
-                return new Vector2(width, -height);
-            case Pivot.bottom_right:
                 return new Vector2(-width, -height);
+            case Pivot.bottom_right:
+                return new Vector2(width, -height);
         }
 
         return Vector2.zero;

@@ -14,12 +14,17 @@ public class FitText : MonoBehaviour
         target.on_change += fit;
     }
 
+    void OnDestroy()
+    {
+        target.on_change -= fit;
+    }
+
     [ContextMenu("fit")]
     void fit()
     {
         Bounds b = target.bounds;
         Vector3 s = transform.lossyScale;
         transform.position = b.center;
-        text_field.rectTransform.sizeDelta = new Vector2(b.size.x * s.x, b.size.y * s.y);
+        text_field.rectTransform.sizeDelta = new Vector2(b.size.x / s.x, b.size.y / s.y);
     }
 }

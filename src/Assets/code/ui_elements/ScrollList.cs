@@ -427,7 +427,7 @@ public class ScrollList : MonoBehaviour, IScrollable
             {
                 change_index(elems[i], current_starting_index);
                 elems[i].gameObject.SetActive(is_valid_index(current_starting_index));
-                elems[i].transform.localPosition = new Vector3(0, y_step, 0);
+                elems[i].transform.localPosition = is_horizontal ? new Vector3(-y_step, 0, 0) : new Vector3(0, y_step, 0);
                 
                 y_step += element_size;
                 current_starting_index--;

@@ -75,8 +75,8 @@ public class UIGrid : UIBounds
             int columns = active_count < rowSize ? active_count : rowSize; 
             int rows = active_count / rowSize + (active_count % rowSize == 0 ? 0 : 1);
 
-            width = (columns * cellSize.x) / 2f - cellSize.x / 2;
-            height = (rows * cellSize.y) / 2f - cellSize.y / 2;
+            width = ((swup ? rows : columns) * cellSize.x) / 2f - cellSize.x / 2;
+            height = ((swup ? columns : rows) * cellSize.y) / 2f - cellSize.y / 2;
 
             offset = calculate_offset(width + cellSize.x / 2, height + cellSize.y / 2);
 

@@ -203,7 +203,7 @@ namespace utilities
                     }
                 }
             }
-            else
+            else if (first == data)
             {
                 clear();
             }
