@@ -23,6 +23,8 @@ public class SimpleTween : MonoBehaviour
 
     public void start_float(float amplitude, float frequency)
     {
+        if (floating != null)
+            StopCoroutine(floating);
         floating = float_co(amplitude, frequency);
         StartCoroutine(floating);
     }

@@ -18,6 +18,14 @@ public class AlignToBounds : AbstractAligner
         }
     }
 
+    void OnDestroy()
+    {
+        if(handle_event)
+        {
+            target.on_change -= OnTargetChange;
+        }
+    }
+
     void OnTargetChange()
     {
         align();

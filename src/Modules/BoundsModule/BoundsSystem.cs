@@ -87,6 +87,10 @@ public class BoundsSystem
                         pointed.pointer_down();
                         
                     }
+                    if (mouse_up == true)
+                    {
+                        pointed.pointer_up();
+                    }
                     pointed.pointer_stay(mouse_position);
                     break;
                 }

@@ -16,6 +16,11 @@ public class FitBoxCollider : MonoBehaviour
         fit();
     }
 
+    void OnDestroy()
+    {
+        grid.on_change -= fit;
+    }
+
     [ContextMenu("fit")]
     void fit()
     {

@@ -88,13 +88,13 @@ public abstract class ButtonTween : MonoBehaviour
         {
             if(Input.GetMouseButtonDown(1))
             {
-                left_mouse_down= true;
+                right_mouse_down= true;
                 on_rmb_down();
             }
 
             if(Input.GetMouseButtonUp(1))
             {
-                left_mouse_down = false;
+                right_mouse_down = false;
                 on_rmb_up();
             }
         }

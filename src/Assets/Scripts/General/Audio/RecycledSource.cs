@@ -14,7 +14,7 @@ public class RecycledSource : MonoBehaviour {
     public void play(AudioClip clip) {
         audio_source.clip = clip;
         audio_source.Play();
-        Invoke("return_to_pool", clip.length);
+        Invoke("return_to_pool", clip.length / audio_source.pitch);
     }
     void return_to_pool() {
         audio_source.clip = null;
