@@ -62,7 +62,8 @@ public class Comics : MonoBehaviour {
                 }
                 active_frames.Clear();
             }
-            frame.show(show_next);
+            int shown = next_frame;
+            frame.show(() => { if (next_frame == shown) show_next(); });
             active_frames.Add(frame);
         }
         else {
@@ -77,6 +78,7 @@ public class Comics : MonoBehaviour {
         }
     }
     private void OnMouseDown() {
+        CancelInvoke();
         show_next();
     }
 

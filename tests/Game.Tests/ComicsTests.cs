@@ -32,6 +32,20 @@ public class ComicsTests
     }
 
     [Fact]
+    public void a_click_before_the_first_frame_shows_it_without_skipping_the_next()
+    {
+        var game = new GameRun();
+        game.host.run("click /Play");
+        game.host.wait(0.5f);
+        Assert.Equal("", game.host.look("/GUI/Comics"));
+        game.host.run("click /GUI/Comics");
+        game.host.wait(1.5f);
+        Assert.Equal("/GUI/Comics/frame1: Monsters march on the kingdom\n", game.host.look("/GUI/Comics"));
+        game.host.wait(3.5f);
+        Assert.Contains("frame2", game.host.look("/GUI/Comics"));
+    }
+
+    [Fact]
     public void tutorial_steps_show_for_a_new_player_and_finish_on_click_but_not_for_one_back_from_the_town()
     {
         var game = new GameRun();
