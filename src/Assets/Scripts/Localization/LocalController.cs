@@ -11,8 +11,8 @@ public class LocalController {
     const string tag_error = "Tag is not defined";
     const string group_error = "Group is not defined";
     const string string_index_error = "Index out of range";
-    static int group_error_index;
-    static int tag_error_index;
+    static int group_error_index = -1;
+    static int tag_error_index = -1;
 
     public static void add_object(ILocalizable obj) {
         active_objects.Add(obj);
@@ -56,7 +56,7 @@ public class LocalController {
     }
     public static string get_string(string group, string tag) {
         int i = get_string_index(group, tag);
-        return strings[i];
+        return get_string(i);
     }
     static void load_data(string language) {
         string path = data_folder_name + "/" + language;

@@ -31,5 +31,6 @@ public class CoinTooltip : Tooltip {
 		base.show();
 		gold_total_value.text = Numbers.write_number(GM.data.gold.get_collected());
 		coins_value.text = Numbers.write_number(GM.data.coins.get_value());
+		gold_per_coin__value.text = Numbers.write_number(Numbers.coin_value());
 	}
 }

@@ -29,9 +29,9 @@ public class AnimatedCover : MonoBehaviour
     {
         if (Time.time > start_time + delay && elapsed_time < time)
         {
+            elapsed_time += Time.deltaTime;
             float progress = Mathf.Clamp(elapsed_time / time, 0, 1);
             sprite_renderer.color = Color.Lerp(start_color, end_color, progress);
-            elapsed_time += Time.deltaTime;
 
             if (progress == 1 && disable_on_end)
             {
