@@ -35,7 +35,10 @@ public class ShopWindow : Window
     {
         GM.data.inventory.on_inventory_changed.remove(update_emeralds);
 
-        hide();
+        if(gameObject.activeSelf)
+        {
+            hide();
+        }
     }
 
     #endregion

@@ -29,6 +29,7 @@ public class DeathWindow : Window
     public override void show()
     {
         if (is_active) { return; }
+        this.is_active = true;
         base.show();
         this.show_time = Time.time;
         this.death_level = GM.data.level.get_value();

@@ -28,7 +28,7 @@ public class MasteryTreeWindow : MonoBehaviour
       PotentialModel mastery = model.get_target_mastery();
       if (mastery != null)
         if (mastery.tid == mastery_index)
-          mastery_perks.Add(model);
+          add_perk(model);
 
     }
 

@@ -48,6 +48,7 @@ public class OfflineLootWindow : MonoBehaviour
       message_field.text = string.Format(message.value, Numbers.convert_time2(loot.time));
 
       items = new List<OfflineItem>();
+      min_index = 0;
 
       add_item(null, null, loot.gold);
       add_item(null, topaz_model, loot.topazes);
@@ -121,8 +122,8 @@ public class OfflineLootWindow : MonoBehaviour
       }
     }
 
-    left_arrow.SetActive(items.Count >= icons.Length);
-    right_arrow.SetActive(items.Count >= icons.Length);
+    left_arrow.SetActive(items.Count > icons.Length);
+    right_arrow.SetActive(items.Count > icons.Length);
     grid.rebuild();
   }
 

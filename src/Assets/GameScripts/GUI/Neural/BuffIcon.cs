@@ -38,6 +38,7 @@ public class BuffIcon : CustomBehaviour
     {
         if (mouse_in)
             UI.tip.hide();
+        mouse_in = false;
     }
 
     private void OnMouseEnter()

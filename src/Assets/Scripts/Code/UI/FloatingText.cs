@@ -35,6 +35,8 @@ public class FloatingText : CustomBehaviour {
         ft.is_pooled = false;
         ft.transform.position = point;
         ft.textField.text = str;
+        ft.textField.color = textField.color;
+        if (icon != null) ft.icon.sprite = icon.sprite;
         ft.set_order(sorting.sortingOrder);
         ft.play();
         return ft;

@@ -175,7 +175,7 @@ public class StatsWindow : Window, IScrollable {
 				new_pos.y = Mathf.Clamp(new_pos.y + delta, this.min_scroll, this.max_scroll);
 
 				// calculate scroll value
-				this.scroll_value = (new_pos.y - this.min_scroll) / (this.max_scroll - this.min_scroll);
+				this.scroll_value = this.max_scroll > this.min_scroll ? (new_pos.y - this.min_scroll) / (this.max_scroll - this.min_scroll) : 0f;
 
 				// if user is not dragging manually
 				if (!this.handle.mouse_down) {

@@ -55,7 +55,10 @@ public class GenericTooltip : Tooltip {
 		text.fontSize = font_size;
 		text.alignment = alignment;
 		text.text = msg;
-		return text.GetPreferredValues(msg);
+		var size = text.GetPreferredValues(msg);
+		text.gameObject.SetActive(false);
+		unused.Push(used.Pop());
+		return size;
 	}
 
 	public void show_quick_text(string message, Bounds other, Vector2 tip_pivot, Vector2 tip_origin) {

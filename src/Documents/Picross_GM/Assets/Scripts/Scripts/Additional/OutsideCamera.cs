@@ -56,7 +56,7 @@ public class OutsideCamera : MonoBehaviour
 
     public void move_to(Vector3 point)
     {
-        target_position = (point - default_position).normalized * max_offset;        
+        target_position = default_position + (point - default_position).normalized * max_offset;        
         direction = 1;
     }
 
