@@ -45,6 +45,7 @@ public class BatBomber : Monster
 
     void reload()
     {
+        bomb.transform.SetParent(transform);
         bomb.transform.localPosition = bomb_anchor;
         bomb.gameObject.SetActive(true);
     }

@@ -51,11 +51,11 @@ namespace UnityEngine
             return Physics2DWorld.Fill(Physics2DWorld.Active(layerMask).Where(c => c.shape.Overlaps(circle)), results);
         }
 
-        public static int OverlapBoxNonAlloc(Vector2 point, Vector2 size, float angle, Collider2D[] results)
+        public static int OverlapBoxNonAlloc(Vector2 point, Vector2 size, float angle, Collider2D[] results, int layerMask = DefaultRaycastLayers)
         {
             var rotation = Quaternion.Euler(new Vector3(0f, 0f, angle));
             var box = new Shape { points = Shape.Box(size).Select(p => (Vector2)(rotation.Rotate(p) + (Vector3)point)).ToArray() };
-            return Physics2DWorld.Fill(Physics2DWorld.Active(DefaultRaycastLayers).Where(c => c.shape.Overlaps(box)), results);
+            return Physics2DWorld.Fill(Physics2DWorld.Active(layerMask).Where(c => c.shape.Overlaps(box)), results);
         }
     }
 

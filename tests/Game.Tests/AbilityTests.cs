@@ -51,6 +51,18 @@ public class AbilityTests
     }
 
     [Fact]
+    public void a_meteor_that_strikes_a_monster_in_its_last_frame_explodes_once()
+    {
+        var game = play("meteor_perk");
+        GM.change_level(5);
+        var slug = GM.scene.spawner.spawn(Resources.Load<Unit>("prefabs/monsters/slug"), new Vector3(5.37f, -2.9f, 0));
+        slug.take_damage(new Damage { stun_time = 9 });
+        var hp = slug.get_hp();
+        game.run("key Alpha2", "wait 0.6");
+        Assert.InRange(hp - slug.get_hp(), 5 * GM.get_base_damage(), 10 * GM.get_base_damage() - 0.01);
+    }
+
+    [Fact]
     public void right_click_sets_autocast_only_with_the_autocast_ability_and_the_meteor_then_hits_the_closest_monster()
     {
         var game = play("meteor_perk");

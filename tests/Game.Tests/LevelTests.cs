@@ -52,6 +52,38 @@ public class LevelTests
     }
 
     [Fact]
+    public void a_boss_level_reached_by_a_level_change_or_a_continue_brings_its_boss_from_past_the_right_edge()
+    {
+        var first = new GameRun();
+        first.run("click /Play", "wait 1");
+        GM.change_level(10);
+        Assert.Contains(GM.scene.spawner.get_monsters(), m => m.monster_is_boss);
+        GM.session.save();
+
+        var second = new GameRun(first.save_dir);
+        second.run("click /Play", "wait 1");
+        var boss = GM.scene.spawner.get_monsters().Find(m => m.monster_is_boss);
+        Assert.True(boss.position.x > GM.scene.bounds.max.x);
+    }
+
+    [Fact]
+    public void a_dagger_that_hits_a_slug_entering_past_the_right_edge_counts_as_a_hit()
+    {
+        var game = new GameRun();
+        game.run("click /Play", "wait 1");
+        UnityEngine.Object.FindObjectOfType<TutorialManager>().enabled = false;
+        GM.change_level(1);
+        var slug = GM.scene.spawner.spawn(Resources.Load<Unit>("prefabs/monsters/slug"), new Vector3(GM.scene.bounds.max.x + 0.41f, -2.9f, 0));
+        slug.take_damage(new Damage { stun_time = 20 });
+        for (int i = 0; i < 450 && slug.normalized_hp == 1; i++)
+        {
+            game.host.frames(1);
+        }
+        Assert.True(slug.normalized_hp < 1);
+        Assert.True(GM.data.consecutive_hits.get_value() > 0);
+    }
+
+    [Fact]
     public void levels_window_repeats_the_level_offers_the_next_one_only_when_done_and_difficulty_follows_its_modes()
     {
         var game = new GameRun();

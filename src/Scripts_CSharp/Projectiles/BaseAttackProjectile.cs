@@ -21,9 +21,10 @@ public class BaseAttackProjectile : CustomBehaviour
 	protected Vector3 start_point;
 	protected Vector3 end_point;
 
-	public void start_move(Vector3 start, Vector3 end, float move_time)
+	public void start_move(Vector3 start, Vector3 end, float move_time, Damage damage)
 	{
 		this.move_time = move_time;
+		this.damage = damage;
 
 		start_point = start;
 		end_point = end;
@@ -76,7 +77,7 @@ public class BaseAttackProjectile : CustomBehaviour
 			remove();
 		}
 
-		if(!Matan.point_in(GM.scene.bounds, position))
+		if(is_moving && (elapsed_time >= move_time || !Matan.point_in(GM.scene.bounds, position)))
 		{
 			GM.weapon_miss();
 			remove();
@@ -98,6 +99,7 @@ public class BaseAttackProjectile : CustomBehaviour
 
 	public void remove()
 	{
+		is_moving = false;
 		gameObject.SetActive(false);
 
 		pool.push(this);

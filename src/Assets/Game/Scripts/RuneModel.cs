@@ -25,6 +25,7 @@ public class BasicAttackRune : RuneModel
         {
                 base.deactivate ();
                 rune_active = false;
+                mod.disable();
                 controller.duration.reset();
                 GM.on_monster_killed.remove(on_hit);
         }
@@ -65,6 +66,18 @@ public class StealingRune : RuneModel
 {
         public StealingRune() { }
 
+        public override void activate()
+        {
+                base.activate();
+                GM.on_monster_killed.add(on_kill);
+        }
+
+        public override void deactivate()
+        {
+                base.deactivate();
+                GM.on_monster_killed.remove(on_kill);
+        }
+
         public override bool use()
         {
                 if (is_ready) {
@@ -78,7 +91,7 @@ public class StealingRune : RuneModel
                 return false;
         }
 
-        void on_kill()
+        void on_kill(Unit unit)
         {
                 controller.charges += 1;
                 if (controller.charges > required_charges) {

@@ -28,7 +28,7 @@ public class AOE : MonoBehaviour {
 	}
 	
 	public void aoe_damage (Vector3 point, Vector2 size, Damage damage) {
-		var count = Physics2D.OverlapBoxNonAlloc(point, size, 0, results);
+		var count = Physics2D.OverlapBoxNonAlloc(point, size, 0, results, GameParams.instance.enemy_mask);
 		for (int i = 0; i < count; i++) {
 			var unit = results[i].gameObject.GetComponent<Unit>();
 			if (unit != null) {

@@ -68,7 +68,7 @@ public class Meteor : CustomBehaviour {
             position = new_position;
         }
 
-        if ( elapsed_time >= time || position.y < GM.scene.ground_min ) {
+        if ( !is_stopped && ( elapsed_time >= time || position.y < GM.scene.ground_min ) ) {
             position = end_point;
             explode();
         }

@@ -68,7 +68,7 @@ public class TurretProjectile : CustomBehaviour {
             position += direction * pure_length;
         }
 
-        if ( !Matan.point_in( GM.scene.bounds, position ) ) {
+        if ( is_active && !Matan.point_in( GM.scene.bounds, position ) ) {
             GM.weapon_miss();
             finish();
         }

@@ -27,8 +27,8 @@ public class MonsterSpawner : CustomBehaviour {
         levels = GM.scene.levels;
         levels.start_level(1);
         GM.on_level_data_change.add(on_level_changed);
-        on_level_changed();
         camera_max_x = camera_bounds.bounds.max.x;
+        on_level_changed();
     }
 
     protected override void OnDestroy() {
@@ -124,6 +124,12 @@ public class MonsterSpawner : CustomBehaviour {
         levels.start_level((int)GM.data.level.get_value());
         level_complete = false;
         boss_alive = false;
+        if (levels.is_boss_level) {
+            Unit prefab = levels.get_boss_prefab();
+            spawn(prefab, new Vector3(camera_max_x + prefab.info.bounds.size.x,
+                (GM.scene.ground_min + GM.scene.ground_max) / 2f));
+            boss_alive = true;
+        }
         on_level_started.dispatch();
     }
     

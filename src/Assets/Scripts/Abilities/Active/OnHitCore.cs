@@ -32,7 +32,7 @@ public class OnHitCore : AbilityCore {
         for (int i = 0; i < damage_perks.Length; i++) {
             if (GM.data.skills.has(damage_perks[i].tid)) damage *= damage_mod;
         }
-        crit_damage = crit_damage_mod;
+        crit_damage = 1;
         for (int i = 0; i < crit_damage_perks.Length; i++) {
             if (GM.data.skills.has(crit_damage_perks[i].tid)) crit_damage *= crit_damage_mod;
         }
@@ -53,7 +53,7 @@ public class OnHitCore : AbilityCore {
         if (controller.cooldown.is_ready && has_ult) {
             ult_active = true;
             controller.cooldown.start(GM.cdr.value);
-            controller.duration.reset();
+            controller.duration.start(0);
         }
         return false;
     }
@@ -87,7 +87,7 @@ public class OnHitCore : AbilityCore {
         if (counter > 0) return;
         counter = curernt_rate;
         if (Unit.is_interactable(unit)) {
-            Damage d = GM.get_damage(ult_active ? damage * ult_damage : damage);
+            Damage d = GM.get_damage(ult_active ? damage * ult_damage : damage, crit_damage);
             unit.take_damage(d);
             if (has_crit_reset && d.critical) counter = 0;
         }

@@ -28,7 +28,6 @@ public class VengenceCore : AbilityCore
         base.reassemble();
 
         damage = default_damage;
-        Tower.damage = default_damage;
 
         for (int i = 0; i < damage_perks.Length; i++)
         {
@@ -91,7 +90,7 @@ public class VengenceCore : AbilityCore
         if (controller.cooldown.is_ready)
         {
             ray.show(blob.position, monster.get_aim_point(), 0.1f);
-            monster.take_damage(GM.get_damage(damage));
+            monster.take_damage(calc_damage());
 
             if (controller.cooldown.time > 0)
             {

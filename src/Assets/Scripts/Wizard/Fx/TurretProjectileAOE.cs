@@ -65,12 +65,11 @@ public class TurretProjectileAOE : CustomBehaviour {
 		var hit = Physics2D.Raycast(position, direction, dt, GameParams.instance.enemy_mask);
 		if (hit.collider != null) {
 			position = hit.point;
-			var target = hit.collider.gameObject.GetComponent<Monster>();
-			if (target != null) explode();
+			explode();
  		} else {
 			position += direction * dt;
 		}
-		if (!Matan.point_in(GM.scene.bounds, position)) {
+		if (is_moving && !Matan.point_in(GM.scene.bounds, position)) {
 			GM.weapon_miss();
 			is_moving = false;
 			finish();

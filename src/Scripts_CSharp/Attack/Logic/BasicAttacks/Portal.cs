@@ -73,8 +73,8 @@ public class Portal : CustomBehaviour
 	{
 		base.OnDestroy();
 
-		Destroy(entry);
-		Destroy(exit);
+		Destroy(entry.gameObject);
+		Destroy(exit.gameObject);
 
 		if(pool != null)
 		{
