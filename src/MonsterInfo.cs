@@ -62,7 +62,7 @@ public class MonsterInfo : MonoBehaviour
 
             Vector2 size = new Vector2(max_p.x - min_p.x, max_p.y - min_p.y);
             Vector2 center = new Vector3(min_p.x + size.x / 2, min_p.y + size.y / 2);
-            float divider = transform.lossyScale.y;
+            Vector2 divider = transform.lossyScale;
             view_bounds.size = size / divider;
             view_bounds.offset = (center - (Vector2) transform.position) / divider;
         }

@@ -45,9 +45,8 @@ public class DaggerProjectile : RBProjectile
 					if(hits_left <= 0)
 					{
 						finish();
+						break;
                     }
-
-                    break;
 				}
 			}
 		}

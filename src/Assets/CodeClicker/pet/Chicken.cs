@@ -82,7 +82,7 @@ public class Chicken : PetCore {
                 invoker.clear();
             }
         } else if (state == State.move) {
-            if (valid_target()) {
+            if (target == null || valid_target()) {
                 var delta = target_point - position.x;
                 var shift = speed * timeline.delta_time;
                 

@@ -238,7 +238,7 @@ public class Bot : CustomBehaviour {
         equip_item(2, EquipmentModel.SlotType.ring);
         equip_item(3, EquipmentModel.SlotType.ring);
 
-        for (int i = 0; i < GM.data.inventory.equipment_count; i++) {
+        for (int i = GM.data.inventory.equipment_count - 1; i >= 0; i--) {
             var equip = GM.data.inventory.get_equipment(i);
             if (equip.slot < 0) {
                 GM.data.inventory.sell_equipment(equip);

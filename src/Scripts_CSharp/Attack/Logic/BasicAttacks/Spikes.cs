@@ -91,7 +91,7 @@ public class Spikes : CustomBehaviour
 	private void OnTriggerEnter2D(Collider2D other)
 	{
 		var unit = other.gameObject.GetComponent<Unit>();
-		if(unit != null)
+		if(unit != null && !units.Contains(unit))
 		{
 			units.Add(unit);
 		}
