@@ -217,7 +217,7 @@ public class BuffModel : ItemModel
 
 	public bool is_permament { get { return permament; } }
 	public bool reset_on_prolong { get { return no_prolong; } }
-	public bool restore_on_load { get { return permament; } }
+	public bool restore_on_load { get { return persistant; } }
 
 	public ParameterModifier[] get_modifiers()
 	{

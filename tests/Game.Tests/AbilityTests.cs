@@ -161,5 +161,9 @@ public class AbilityTests
         Assert.False(GM.data.buffs.has(rage.tid));
         Assert.True(GM.data.buffs.has(GameParams.instance.inventory_debuff.tid));
         Assert.Equal(2, game.host.look("/GUI/Buffs").Split('\n').Length);
+
+        GM.session.save();
+        new GameRun(game.save_dir).run("click /Play", "wait 1");
+        Assert.InRange(GM.data.buffs.get_item(swiftness.tid).seconds_left, 46, 48);
     }
 }
