@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 
@@ -130,7 +131,7 @@ public class PlayerSave
         {
             version = 0;
         }
-        save_time = DateTime.Now.ToString();
+        save_time = DateTime.Now.ToString(CultureInfo.InvariantCulture);
     }
 
     public void recalculate_damage()
@@ -166,7 +167,7 @@ public class PlayerSave
 
         if (!String.IsNullOrEmpty(save_time))
         {
-            calculate_offline_income(DateTime.Parse(save_time));
+            calculate_offline_income(DateTime.Parse(save_time, CultureInfo.InvariantCulture));
         }
     }
 

@@ -41,6 +41,31 @@ public class SettingsTests
     }
 
     [Fact]
+    public void a_save_continues_after_the_device_language_changes()
+    {
+        var english = System.Globalization.CultureInfo.CurrentCulture;
+        var korean = (System.Globalization.CultureInfo)english.Clone();
+        korean.DateTimeFormat.ShortDatePattern = "yyyy. M. d.";
+        korean.DateTimeFormat.LongTimePattern = "tt h:mm:ss";
+        korean.DateTimeFormat.AMDesignator = "오전";
+        korean.DateTimeFormat.PMDesignator = "오후";
+        var game = new GameRun();
+        try
+        {
+            System.Globalization.CultureInfo.CurrentCulture = korean;
+            game.run("click /Play", "wait 1");
+            GM.change_level(3);
+            GM.session.save();
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = english;
+        }
+        new GameRun(game.save_dir).run("click /Play", "wait 1");
+        Assert.Equal(3, GM.current_level);
+    }
+
+    [Fact]
     public void sounds_go_on_special_off_and_music_mutes_and_the_text_toggles_hide_floating_texts()
     {
         var game = open_settings();
