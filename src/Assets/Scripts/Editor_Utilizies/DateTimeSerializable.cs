@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 [Serializable]
@@ -18,11 +19,11 @@ public class DateTimeSerializable : ISerializationCallbackReceiver
 
     public void OnAfterDeserialize()
     {
-        value = DateTime.Parse(serialized_value);
+        value = DateTime.Parse(serialized_value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
     }
 
     public void OnBeforeSerialize()
     {
-        serialized_value = value.ToString();
+        serialized_value = value.ToString("o", CultureInfo.InvariantCulture);
     }
 }
