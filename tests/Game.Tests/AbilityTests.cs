@@ -117,6 +117,22 @@ public class AbilityTests
     }
 
     [Fact]
+    public void an_ability_moved_to_an_empty_slot_leaves_its_old_slot_in_the_set()
+    {
+        var game = play("autocast_perk");
+        game.run("click /GUI/AbilitiesBtn", "click /GUI/AbilityWindow/set1", "drag /GUI/AbilityWindow/list/row/a " + slot + "[2]");
+        Assert.Null(slot_name(1));
+        game.run("click /GUI/AbilityWindow/set2");
+        GM.learn_skill(model<SkillModel>("meteor_perk"));
+        GM.learn_skill(model<SkillModel>("practive_perk"));
+        game.run("wait 0.2", "drag /GUI/AbilityWindow/list/row/c " + slot + "[2]");
+        Assert.Equal("practive", slot_name(2));
+        game.run("click /GUI/AbilityWindow/set1");
+        Assert.Equal("meteor", slot_name(1));
+        Assert.Equal("autocast", slot_name(2));
+    }
+
+    [Fact]
     public void the_weapon_tip_names_the_duration_of_its_ult()
     {
         var game = play("weapon_ult", "autocast_perk");

@@ -210,6 +210,7 @@ public class AbilitySave: ItemDataSave<Ability>
 			active[slot].deactivate();
 			active_count--;
 			active[slot] = null;
+			sets[Mathf.Max(set, 0)][slot] = -1;
 			on_slot_changed.dispatch(slot);
 		}
 	}
