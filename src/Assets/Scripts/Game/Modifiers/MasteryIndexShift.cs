@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 
@@ -6,6 +8,8 @@ public class MasteryIndexShift : ParameterModifier {
 
 	[SerializeField]
 	private PotentialModel model;
+
+	private static readonly List<int> shifts = new List<int>();
 
 	public override string get_tag() {
 		return "mastery_index";
@@ -22,6 +26,7 @@ public class MasteryIndexShift : ParameterModifier {
 		Potential mastery = GM.data.masteries.get_item(model.tid);
 		if (mastery == null) return;
 		int model_index = mastery.get_index();
+		shifts.Add(model_index);
 		if (mastery != null && model_index > GM.mastery_index_shift) {
 			GM.mastery_index_shift = model_index;
 		}
@@ -32,8 +37,9 @@ public class MasteryIndexShift : ParameterModifier {
 		Potential mastery = GM.data.masteries.get_item(model.tid);
 		if (mastery == null) return;
 		int model_index = mastery.get_index();
+		shifts.Remove(model_index);
 		if (mastery != null && model_index >= GM.mastery_index_shift) {
-			GM.mastery_index_shift = 0;
+			GM.mastery_index_shift = shifts.Count > 0 ? shifts.Max() : 0;
 		}
 	}
 
