@@ -21,7 +21,7 @@ public class MasteryModifier : ParameterModifier {
 
 	public override void build_data(ModData data) {
 		base.build_data(data);
-		data.model_id = Mathf.FloorToInt(Mathf.Lerp(0, GM.models.masteries.count, UnityEngine.Random.value));
+		data.model_id = Math.Min(Mathf.FloorToInt(Mathf.Lerp(0, GM.models.masteries.count, UnityEngine.Random.value)), GM.models.masteries.count - 1);
 	}
 
 	public override void tune(ModData data, int level) {
