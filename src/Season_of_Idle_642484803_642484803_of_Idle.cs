@@ -257,7 +257,7 @@ public class Consumable : Item<ConsumableModel>, IInventoryItem
 
 	public void consume()
 	{
-		if (count <= 0 && !model.can_use()) return;
+		if (count <= 0 || !model.can_use()) return;
 		if (!model.unlimited)
 			count--;
 
