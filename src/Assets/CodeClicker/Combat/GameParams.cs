@@ -65,6 +65,7 @@ public class GameParams : MonoBehaviour {
     }
 
     public int mastery_max_count(int index, int owned, double cost_multipltier) {
+        index = fix_mastery_index(index);
         var gold = GM.data.gold.get_value();
 
         return (int)Math.Floor(Math.Log(((gold * (cost_multipltier - 1) / 
