@@ -193,7 +193,7 @@ public static class Numbers
         }
 
         var difficulty_gold = GM.data == null ? 1 : 1 + GM.difficulty_gold_mod.value * GM.data.config.get_difficulty();
-        if (GM.parameters != null && GM.data.skills.has(GM.parameters.inventory_gold_perk.tid) && GM.data.inventory.equipment_count <= 40)
+        if (GM.data != null && GM.parameters != null && GM.data.skills.has(GM.parameters.inventory_gold_perk.tid) && GM.data.inventory.equipment_count <= 40)
         {
             difficulty_gold *= GM.parameters.inventory_gold_value;
             difficulty_gold *= 1 + GM.gold_per_topaz.value * GM.data.inventory.topaz_count;
