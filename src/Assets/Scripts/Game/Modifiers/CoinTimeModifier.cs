@@ -9,7 +9,7 @@ public class CoinTimeModifier : ParameterModifier {
 	}
 
 	public override void append_description(StringBuilder string_builder) {
-		string_builder.AppendFormat(description.value, modifier.value - 1);
+		string_builder.AppendFormat(description.value, modifier.value);
 	}
 
 	public override void apply_modifier() {
