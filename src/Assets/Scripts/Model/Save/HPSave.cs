@@ -26,6 +26,8 @@ public class HPSave: IReset
 		max += value;
 		if (value > 0)
 			set_value(current + value);
+		else
+			set_value(current);
 	}
 
 	private void set_value(float value)
