@@ -297,6 +297,8 @@ public class InventorySave: ItemDataSave<Consumable>
 		map.Clear();
 		for (int i = 0; i < table.Length; i++)
 		{
+			if (table[i] != null && table[i].model != null)
+				table[i].model.deactivate_passive();
 			table[i] = null;
 		}
 		
