@@ -28,7 +28,8 @@ public class MasterySave: ItemDataSave<Potential>
 
 	public override void add(Potential item)
 	{
-		indexed[item.get_index()] = item;
+		if (!has(item.item_model().tid))
+			indexed[item.get_index()] = item;
 		base.add(item);
 	}
 
