@@ -60,6 +60,8 @@ public class GoldSave: IReset
 		collected = 0;
 		current = 0;
 		total = 0;
+		max = 0;
+		collected_delta = 0;
 	}
 
 	public double flush_delta()
