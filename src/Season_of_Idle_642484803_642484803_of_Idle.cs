@@ -698,7 +698,7 @@ public class Ruby : ConsumableModel
 	public override string get_description()
 	{
 		double new_desc = GM.damage_per_ruby.value * GM.data.inventory.rubies_cuont;
-		if (damage != new_desc)
+		if (damage != new_desc || compiled_description == null)
 		{
 			damage = new_desc;
 			compiled_description = string.Format(description_tag.value, Numbers.write_number(damage * 100d));
@@ -715,7 +715,7 @@ public class Sapphire : ConsumableModel
 	public override string get_description()
 	{
 		double new_desc = GM.damage_per_sapphire.value * GM.data.inventory.sapphire_count;
-		if (damage != new_desc)
+		if (damage != new_desc || compiled_description == null)
 		{
 			damage = new_desc;
 			compiled_description = string.Format(description_tag.value, Numbers.write_number(damage * 100d));
@@ -731,7 +731,7 @@ public class Topaz : ConsumableModel
 	public override string get_description()
 	{
 		double new_desc = GM.gold_per_topaz.value * GM.data.inventory.topaz_count;
-		if (gold != new_desc)
+		if (gold != new_desc || compiled_description == null)
 		{
 			gold = new_desc;
 			compiled_description = string.Format(description_tag.value, Numbers.write_number(gold * 100d));
