@@ -11,7 +11,7 @@ public class EmeraldCounter
 
 	public bool available()
 	{
-		int new_day = DateTime.Now.DayOfYear;
+		int new_day = (DateTime.Today - DateTime.MinValue).Days;
 
 		if (new_day != day)
 		{
