@@ -19,10 +19,10 @@ public class CooldownPotion : PickableItem, IDrop {
 
 		base.interact();
 
-		var heal = cooldown_value + GM.potion_quality.value;
+		var reduction = cooldown_value + GM.potion_quality.value;
 		if (GM.data.config.show_gold_text)
-			UI.text.show_message(transform.position, Numbers.write_number(heal), UI.text.green);
-		GM.data.abilities.reduce_cooldown_all((float)heal, true);
+			UI.text.show_message(transform.position, Numbers.write_number(reduction), UI.text.green);
+		GM.data.abilities.reduce_cooldown_all((float)reduction, true);
 		anim.Play(pickup_hash, 0, 0);
 	}
 
