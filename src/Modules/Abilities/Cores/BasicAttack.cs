@@ -88,7 +88,7 @@ public class BasicAttack : AbilityCore
         GM.current_weapon = this;
         GM.set_attack_speed(default_as);
         GM.data.inventory.on_slot_changed.add(on_slot_changed);
-        on_slot_changed(0);
+        on_slot_changed(InventorySave.weapon_slot);
     }
 
     public override void deactivate() {
