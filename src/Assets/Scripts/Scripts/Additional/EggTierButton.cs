@@ -120,7 +120,6 @@ public class EggTierButton : ModelPurchaseBtn
             GM.data.inventory.spend_emeralds(total_emeralds);
         }
 
-        var egg = model as PetEgg;
         GM.data.pets.get_pet(egg.pet_id).bond++;
 
         update_view();
