@@ -47,7 +47,7 @@ public class Bot : CustomBehaviour {
         drop.Add(item);
     }
 
-    void on_hp_chance(float norm_hp) {
+    void on_hp_change(float norm_hp) {
         if (norm_hp == 0) {
             succes_damage_ratio += 0.1f;
         }
@@ -212,7 +212,7 @@ public class Bot : CustomBehaviour {
             GM.autoaim++;
             GameSession.save_enabled = false;
             GM.data.config.repeat_level = true;
-            GM.data.hp.on_change.add(on_hp_chance);
+            GM.data.hp.on_change.add(on_hp_change);
             GM.free_perks = true;
         }
     }
@@ -224,7 +224,7 @@ public class Bot : CustomBehaviour {
             GM.autoaim--;
             GameSession.save_enabled = true;
             GM.free_perks = false;
-            GM.data.hp.on_change.remove(on_hp_chance);
+            GM.data.hp.on_change.remove(on_hp_change);
         }
     }
 

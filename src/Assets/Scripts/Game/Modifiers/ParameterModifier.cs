@@ -70,8 +70,8 @@ public abstract class ParameterModifier : ScriptableObject {
 
 		public void deserialize(string str) {
 			string[] s_values = str.Split(';');
-			foreach(string prebuild in s_values) {
-				string[] split_value = prebuild.Split(':');
+			foreach(string entry in s_values) {
+				string[] split_value = entry.Split(':');
 				parse_value(split_value[0][0], split_value[1]);
 			}
 		}
