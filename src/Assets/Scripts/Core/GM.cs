@@ -404,7 +404,7 @@ public class GM : CustomBehaviour
 
     public static void learn_mastery(PotentialModel model, bool show_message = true)
     {
-        if (data.masteries.count >= 24)
+        if (data.masteries.count >= MasterySave.max_mastery_count)
         {
             return;
         }

@@ -184,7 +184,7 @@ public class GameSession
         ensure_required_skills();
         switch (GM.data.scene)
         {
-        case 3:
+        case Scenes.outside:
             Scenes.load_outside();
             break;
         default:
