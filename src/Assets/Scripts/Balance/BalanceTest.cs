@@ -60,8 +60,7 @@ public class BalanceTest : MonoBehaviour
     public bool show_hp;
 
     private void OnValidate() {
-        var hp_d = Numbers.monster_hp(level);
-        monster_hp = Numbers.write_number(hp_d);
+        monster_hp = Numbers.write_number(Numbers.monster_hp(level));
         coin_value = Numbers.write_number(Numbers.coin_value(level));
         monster_gold = Numbers.write_number(monster_count * Numbers.coin_value(level));
         recalculate_ability_data();

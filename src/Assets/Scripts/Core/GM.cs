@@ -625,13 +625,11 @@ public class GM : CustomBehaviour
         }
         if (Input.GetKeyDown(KeyCode.Keypad1))
         {
-            var bot = GetComponent<Bot>();
-            bot.add_gold();
+            GetComponent<Bot>().add_gold();
         }
         if (Input.GetKeyDown(KeyCode.Keypad2))
         {
-            var bot = GetComponent<Bot>();
-            bot.add_rubies();
+            GetComponent<Bot>().add_rubies();
         }
     }
 }

@@ -91,8 +91,7 @@ public class SpikesCore : AbilityCore {
         float x = location.x - step_size;
         if (x < GM.scene.enemy_field.min.x) x = location.x + step_size;
         location.x = x;
-        Spikes sp = prefab.show(location);
-        spikes.Add(sp);
+        spikes.Add(prefab.show(location));
     }
 
     public override void build_tip(GenericTooltip tip) {
