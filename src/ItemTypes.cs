@@ -785,7 +785,7 @@ public class Equipment : Item<EquipmentModel>, IInventoryItem
 		this.seed = seed;
 		slot_index = -1;
 		cost = Numbers.coin_value(level) * 2 * model.get_modifiers_count();
-		mod_data = model.roll_modifiers2(seed);
+		mod_data = model.roll_mod_data(seed);
 	}
 
     public int slot => slot_index;
@@ -861,7 +861,7 @@ public class Equipment : Item<EquipmentModel>, IInventoryItem
 		{			
 			if (mod_data == null || mod_data.Count == 0)
 			{
-                var info = model.roll_modifiers2(seed);
+                var info = model.roll_mod_data(seed);
                 mod_data = info;
 			}
 
@@ -1021,7 +1021,7 @@ public class EquipmentModel : ItemModel, IDrop
         return result;
 	}
 
-    public List<string> roll_modifiers2(int seed)
+    public List<string> roll_mod_data(int seed)
     {
         UnityEngine.Random.InitState(seed);
         List<string> ret = new List<string>();
