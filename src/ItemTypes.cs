@@ -861,8 +861,7 @@ public class Equipment : Item<EquipmentModel>, IInventoryItem
 		{			
 			if (mod_data == null || mod_data.Count == 0)
 			{
-                var info = model.roll_mod_data(seed);
-                mod_data = info;
+                mod_data = model.roll_mod_data(seed);
 			}
 
             modifiers = new ParameterModifier[mod_data.Count];
