@@ -560,15 +560,15 @@ public class MasteryPot : ConsumableModel
 			}
 		}
 
-		double mask_gold = 0;
+		double mastery_gold = 0;
 
 		for (int i = 0; i < GM.data.masteries.count; i++)
 		{
-			var mask = GM.data.masteries.get_by_index(i);
-			mask_gold += GM.parameters.mastery_cost(mask.get_index(), 0, mask.get_level(), 1.15);
+			var mastery = GM.data.masteries.get_by_index(i);
+			mastery_gold += GM.parameters.mastery_cost(mastery.get_index(), 0, mastery.get_level(), 1.15);
 		}
 
-		GM.data.gold.change_value(gold + mask_gold);
+		GM.data.gold.change_value(gold + mastery_gold);
 
 		GM.data.skills.soft_reset();
 		GM.data.masteries.hard_reset();
