@@ -565,7 +565,7 @@ public class MasteryPot : ConsumableModel
 		for (int i = 0; i < GM.data.masteries.count; i++)
 		{
 			var mastery = GM.data.masteries.get_by_index(i);
-			mastery_gold += GM.parameters.mastery_cost(mastery.get_index(), 0, mastery.get_level(), 1.15);
+			mastery_gold += GM.parameters.mastery_cost(mastery.get_index(), 0, mastery.get_level(), Potential.cost_multiplyer);
 		}
 
 		GM.data.gold.change_value(gold + mastery_gold);
