@@ -173,7 +173,7 @@ public class PlayerSave
 
     public void calculate_offline_income(DateTime prev_time)
     {
-        var offline_unlock = GM.models.get_model("offline_unlock") as ItemModel;
+        var offline_unlock = GM.models.get_model("offline_unlock");
         if (!skills.has(offline_unlock.tid))
         {
             return;
@@ -209,9 +209,9 @@ public class PlayerSave
         var offline_gems = (float)Math.Round(offline_loot.kills / 800);
         var offline_items = (int)Math.Round(offline_loot.kills / 2000);
 
-        var saphire = GM.models.get_model("offline_sapphire") as ItemModel;
-        var topaz = GM.models.get_model("offline_topaz") as ItemModel;
-        var items = GM.models.get_model("offline_items") as ItemModel;
+        var saphire = GM.models.get_model("offline_sapphire");
+        var topaz = GM.models.get_model("offline_topaz");
+        var items = GM.models.get_model("offline_items");
 
         if (skills.has(topaz.tid) && offline_gems > 0)
         {
