@@ -149,7 +149,7 @@ public class Wolf : CustomBehaviour
     {
         if (slot == 0)
         {
-            Equipment weapon_equipment = GM.data.inventory.get_slot_item(0) as Equipment;
+            Equipment weapon_equipment = GM.data.inventory.get_slot_item(0);
 
             if (weapon_equipment != null)
             {
