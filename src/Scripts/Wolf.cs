@@ -56,7 +56,7 @@ public class Wolf : CustomBehaviour
         is_dead = false;
         start_attack();
         Core.Updater.add(this);
-        on_slot_changed(0);
+        on_slot_changed(InventorySave.weapon_slot);
     }
 
     void start_attack()
@@ -147,9 +147,9 @@ public class Wolf : CustomBehaviour
 
     void on_slot_changed(int slot)
     {
-        if (slot == 0)
+        if (slot == InventorySave.weapon_slot)
         {
-            Equipment weapon_equipment = GM.data.inventory.get_slot_item(0);
+            Equipment weapon_equipment = GM.data.inventory.get_slot_item(InventorySave.weapon_slot);
 
             if (weapon_equipment != null)
             {
