@@ -17,7 +17,7 @@ public class ActiveAbilityPanel : GUIElement {
         GM.data.abilities.on_slot_changed.add(update_slot);
         GM.data.abilities.slot_count_changed.add(rebuild);
         base.init();
-        slots = new ActiveAbilityIcon[8];
+        slots = new ActiveAbilityIcon[AbilitySave.max_slots];
         for (int i = 0; i < slots.Length; i++) {
             slots[i] = Instantiate(slot_prefab, grid.transform);
             slots[i].set_hotkey(i + 1);
