@@ -75,7 +75,7 @@ public class MasteryPanel : MonoBehaviour, IOnSceneUnload{
     private void Update() {
         if (Matan.point_in(bounds, GM.mouse_position)) {
             if (Input.mouseScrollDelta.y != 0) {
-                scroll((int)UnityEngine.Mathf.Sign((float)Input.mouseScrollDelta.y));
+                scroll((int)UnityEngine.Mathf.Sign(Input.mouseScrollDelta.y));
             }
         }
     }
