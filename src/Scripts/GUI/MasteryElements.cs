@@ -66,7 +66,7 @@ public class MasteryPanel : MonoBehaviour, IOnSceneUnload{
     public void scroll(int direction) {
         min_index += direction;
         int max = GM.data.masteries.count - show_count;
-        if (GM.data.masteries.count < 24 && GM.model_filter.masteries.Count > 0 && GM.data.masteries.count > 0)
+        if (GM.data.masteries.count < MasterySave.max_mastery_count && GM.model_filter.masteries.Count > 0 && GM.data.masteries.count > 0)
             max++;
         min_index = UnityEngine.Mathf.Clamp(min_index, 0, Mathf.Max(0, max));
         update_list();
