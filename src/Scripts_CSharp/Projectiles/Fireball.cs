@@ -123,9 +123,7 @@ public class Fireball : CustomBehaviour
 
 	public virtual void hit_ground()
 	{
-		var scene = GM.scene;
-
-		var aoe = scene.aoe.get_results(position, explostion_radius);
+		var aoe = GM.scene.aoe.get_results(position, explostion_radius);
 
 		for(int i = 0; i < aoe.count; ++i)
 		{

@@ -108,9 +108,7 @@ public class Trap : ProjectileController
 
 		var dmg = get_damage();
 
-		var scene = GM.scene;
-
-		var aoe = scene.aoe.get_results(position, explosion_radius);
+		var aoe = GM.scene.aoe.get_results(position, explosion_radius);
 
 		for(int i = 0; i < aoe.count; ++i)
 		{
