@@ -37,15 +37,15 @@ public class MonsterInfo : MonoBehaviour
             {
                 view_bounds = gameObject.AddComponent<CustomBounds>();
             }
-            var temp = GetComponentsInChildren<SpriteRenderer>();
+            var renderers = GetComponentsInChildren<SpriteRenderer>();
 
             Vector2 min_p = new Vector2(float.MaxValue, float.MaxValue);
             Vector2 max_p = new Vector2(float.MinValue, float.MinValue);
-            for (int i = 0; i < temp.Length; i++)
+            for (int i = 0; i < renderers.Length; i++)
             {
-                if (temp[i].enabled)
+                if (renderers[i].enabled)
                 {
-                    var bounds = temp[i].bounds;
+                    var bounds = renderers[i].bounds;
                     Vector2 b_min = bounds.min;
                     Vector2 b_max = bounds.max;
                     if (b_min.x < min_p.x)
