@@ -60,7 +60,7 @@ public class LocalController {
     }
     static void load_data(string language) {
         string path = data_folder_name + "/" + language;
-        var data = Resources.Load<Data>(path) as Data;
+        var data = Resources.Load<Data>(path);
         if(data != null) {
             text.Clear();
             strings.Clear();
