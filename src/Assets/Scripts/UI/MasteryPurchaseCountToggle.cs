@@ -43,8 +43,7 @@ public class MasteryPurchaseCountToggle : MonoBehaviour
   private void update_view()
   {
     int count = GM.data.config.get_mastery_mode();
-    string str = count == int.MaxValue ? max : (count.ToString());
-    count_field.text = str;
+    count_field.text = count == int.MaxValue ? max : (count.ToString());
     if (count == 1)
       current_tip = buy_1_tip;
     else if (count == 10)
