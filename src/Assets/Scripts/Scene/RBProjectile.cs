@@ -76,7 +76,6 @@ public class RBProjectile : CustomBehaviour {
 
     protected virtual void move() {
         var length = speed * timeline.delta_time;
-        var pure_length = length;
         var hit = Physics2D.Raycast( position, direction, length, GameParams.instance.enemy_mask );
 
         if ( hit.collider != null ) {
@@ -89,7 +88,7 @@ public class RBProjectile : CustomBehaviour {
             }
             finish();
         } else {
-            position += direction * pure_length;
+            position += direction * length;
         }
 
         if ( is_active && !Matan.point_in( GM.scene.bounds, position ) ) {
