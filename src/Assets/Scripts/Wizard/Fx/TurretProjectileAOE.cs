@@ -61,13 +61,13 @@ public class TurretProjectileAOE : CustomBehaviour {
 	}
 
 	protected virtual void move () {
-		var dt = speed * timeline.delta_time;
-		var hit = Physics2D.Raycast(position, direction, dt, GameParams.instance.enemy_mask);
+		var length = speed * timeline.delta_time;
+		var hit = Physics2D.Raycast(position, direction, length, GameParams.instance.enemy_mask);
 		if (hit.collider != null) {
 			position = hit.point;
 			explode();
  		} else {
-			position += direction * dt;
+			position += direction * length;
 		}
 		if (is_moving && !Matan.point_in(GM.scene.bounds, position)) {
 			GM.weapon_miss();
