@@ -94,7 +94,7 @@ public class MasteryButton : CustomBehaviour
     {
         if(purchase_mode)
         {
-            double cost = GM.parameters.mastery_cost(button_index, 0, 1.15d);
+            double cost = GM.parameters.mastery_cost(button_index, 0, Potential.cost_multiplyer);
             update_scale_ratio(Mathf.Min((float)(GM.data.gold.get_value() / cost), 1));
         }
         else if (mastery != null)
@@ -168,7 +168,7 @@ public class MasteryButton : CustomBehaviour
         }
         else if (purchase_mode)
         {
-            double cost = GM.parameters.mastery_cost(button_index, 0, 1.15d);
+            double cost = GM.parameters.mastery_cost(button_index, 0, Potential.cost_multiplyer);
             string text = string.Format(new_mastery_msg.value, Numbers.write_number(cost));
             UI.tip.show_quick_text(text, box.bounds, tooltip_pivot, tooltip_origin);
         }
