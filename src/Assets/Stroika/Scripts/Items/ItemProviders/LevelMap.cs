@@ -52,7 +52,7 @@ public class LevelMap : ScriptableObject {
         if (current_wave == null) {
             return null;
         }
-        if (current_wave.is_finished && packs != 0 && packs % 5 != 0) {
+        if (current_wave.is_finished && packs != 0 && packs % pack_per_level != 0) {
             start_new_wave(time);
         }
         return current_wave.get_next(time, wave_speed, force_spawn);
@@ -64,7 +64,7 @@ public class LevelMap : ScriptableObject {
 
     public void start_new_wave(float time) {
         LevelInfo info = levels[level_index];
-        int new_pack_index = packs % 5;
+        int new_pack_index = packs % pack_per_level;
         if (new_pack_index >= 0 
             && new_pack_index < info.sorted_waves.Length
             && info.sorted_waves[new_pack_index] != null) {
