@@ -38,9 +38,7 @@ public class LevelMap : ScriptableObject {
     }
 
     public void start_level(int level) {
-        int moveup = 0;
-        
-        current_level = level + moveup;
+        current_level = level;
         level_index = select_level(current_level) - 1;
         level_index = Matan.modul(level_index, levels.Length);
         packs = 0;
