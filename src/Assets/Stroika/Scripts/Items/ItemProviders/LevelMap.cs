@@ -84,7 +84,7 @@ public class LevelMap : ScriptableObject {
     }
 
     [ContextMenu("sh")]
-    void sh() {
+    void reset_spawn_delays() {
         for (int i = 3; i < levels.Length; i++) {
             levels[i].spawn_delay = 1f;
         }
