@@ -59,7 +59,7 @@ public abstract class Item<T> : IItem where T : ItemModel
 
         public ItemModel item_model()
         {
-                return (ItemModel)model;
+                return model;
         }
 
         public virtual void show_tip(GenericTooltip tip, Bounds bounds,
