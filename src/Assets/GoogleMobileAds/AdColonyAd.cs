@@ -10,8 +10,7 @@ public class AdColonyAd : IVIdeoAd
     public AdColonyAd(System.Action reward_callback)
     {
         on_reward = reward_callback;
-        string app = andoid_id;
-        AdColony.Ads.Configure(app, null, zone_id);
+        AdColony.Ads.Configure(andoid_id, null, zone_id);
         AdColony.Ads.OnRequestInterstitial += on_request;
         AdColony.Ads.OnRewardGranted += on_video_reward;
         AdColony.Ads.OnExpiring += on_expire;
