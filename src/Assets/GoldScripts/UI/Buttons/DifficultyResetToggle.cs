@@ -29,25 +29,25 @@ public class DifficultyResetToggle : MonoBehaviour
     {
         int type = GM.data.config.get_diff_reset_mode();
         Material mat = null;
-        if (type == 0)
+        if (type == PlayerConfig.diff_reset_never)
         {
             sprite_renderer.sprite = reset_on_death_icon;
             mat = GM.parameters.greyscale;
             current_tip = no_reset_tip;
         }
-        else if (type == 1)
+        else if (type == PlayerConfig.diff_reset_death)
         {
             mat = GM.parameters.sprite_material;
             sprite_renderer.sprite = reset_on_death_icon;
             current_tip = reset_on_death_tip;
         }
-        else if (type == 2)
+        else if (type == PlayerConfig.diff_reset_level)
         {
             mat = GM.parameters.sprite_material;
             sprite_renderer.sprite = reset_on_level_icon;
             current_tip = reset_on_level_tip;
         }
-        else if (type == 3)
+        else if (type == PlayerConfig.diff_reset_all)
         {
             mat = GM.parameters.sprite_material;
             sprite_renderer.sprite = reset_always_icon;
