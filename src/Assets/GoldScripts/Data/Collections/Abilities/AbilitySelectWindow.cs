@@ -44,7 +44,7 @@ public class AbilitySelectWindow : Window, IOnSceneUnload
         base.init();
         gameObject.SetActive(false);
         slots_bounds = new List<IAbilitySlot>();
-        slots = new AbilitySlotButton[8];
+        slots = new AbilitySlotButton[AbilitySave.max_slots];
         for (int i = 0; i < slots.Length; i++)
         {
             slots[i] = Instantiate(slot_prefab, slot_grid.transform);
@@ -63,7 +63,7 @@ public class AbilitySelectWindow : Window, IOnSceneUnload
 
     private void select_ability(int ability_index, int slot)
     {
-        if (slot == 0)
+        if (slot == AbilitySave.weapon_slot)
         {
             Debug.LogError("It is weapon slot");
             return;
@@ -123,7 +123,7 @@ public class AbilitySelectWindow : Window, IOnSceneUnload
 
     private void update_slot(int index)
     {
-        if (index == 0)
+        if (index == AbilitySave.weapon_slot)
         {
             slots[index].gameObject.SetActive(false);
         }
