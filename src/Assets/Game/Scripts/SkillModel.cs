@@ -237,7 +237,7 @@ public class SkillModel : ItemModel
         }
 
         [ContextMenu("set 25")]
-        void set_25()
+        void set_mastery_level_by_target()
         {
                 if (target_level == 10) {
                         mastery_level = MasteryLevel.newbie;
