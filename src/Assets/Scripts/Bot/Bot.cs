@@ -271,8 +271,8 @@ public class Bot : CustomBehaviour {
 
     void udpate_progress() {
         total_time += timeline.delta_time;
-        level_progress.total_time = Numbers.convert_time2(total_time);
-        level_progress.level_time = Numbers.convert_time2(total_time - last_level_time);
+        level_progress.total_time = Numbers.convert_time_units(total_time);
+        level_progress.level_time = Numbers.convert_time_units(total_time - last_level_time);
         level_progress.monsters_killled = GM.data.kills.get_value() - last_kills;
         if (GM.current_level > level_progress.level) {
             level_progress.level_str = level_progress.level + "| lt " + level_progress.level_time + "| tt " + level_progress.total_time;

@@ -58,8 +58,8 @@ public class GameSession
             {"rubies", GM.data.inventory.rubies_cuont},
             {"new_rubies", GM.data.calculate_mastery_rubies() + GM.data.inventory.raw_ruby_count},
             {"level", GM.data.level.get_max()},
-            {"playtime", Numbers.convert_time2(GM.data.playtime.get_value())},
-            {"total_playtime", Numbers.convert_time2(GM.data.playtime.get_total())},
+            {"playtime", Numbers.convert_time_units(GM.data.playtime.get_value())},
+            {"total_playtime", Numbers.convert_time_units(GM.data.playtime.get_total())},
         };
         AnalyticsEvent.GameOver(null, custom_event);
 

@@ -45,7 +45,7 @@ public class OfflineLootWindow : MonoBehaviour
     Debug.Log("sho sho");
     if (loot!=null)
     {
-      message_field.text = string.Format(message.value, Numbers.convert_time2(loot.time));
+      message_field.text = string.Format(message.value, Numbers.convert_time_units(loot.time));
 
       items = new List<OfflineItem>();
       min_index = 0;

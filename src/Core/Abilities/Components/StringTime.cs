@@ -12,7 +12,7 @@ public class StringTime
         }
 
         this.value = value;
-        str = Numbers.convert_time2(value);
+        str = Numbers.convert_time_units(value);
         return true;
     }
 }

@@ -9,12 +9,12 @@ public static class Numbers
     const string time_minutes = "{0:00}:{1:00}";
     const string time_seconds = "{0:00}";
 
-    const string time_hours2 = "{0:F0}h {1:00}m {2:00}s";
-    const string time_minutes2 = "{0:F0}m {1:00}s";
-    const string time_seconds2 = "{0:F0}s";
+    const string time_hours_units = "{0:F0}h {1:00}m {2:00}s";
+    const string time_minutes_units = "{0:F0}m {1:00}s";
+    const string time_seconds_units = "{0:F0}s";
 
     const string percent_template = "{0}%";
-    const string percent_template2 = "X{0}";
+    const string multiplier_template = "X{0}";
     const string alot = "much";
     const string damage = "-{0}";
     const string coins = "+{0}";
@@ -146,21 +146,21 @@ public static class Numbers
         return string.Format(time_seconds, elapsed_time.Seconds);
     }
 
-    public static string convert_time2(double time)
+    public static string convert_time_units(double time)
     {
         var elapsed_time = TimeSpan.FromSeconds(time);
 
         if (elapsed_time.TotalHours >= 1)
         {
-            return string.Format(time_hours2, Math.Floor(elapsed_time.TotalHours), elapsed_time.Minutes, elapsed_time.Seconds);
+            return string.Format(time_hours_units, Math.Floor(elapsed_time.TotalHours), elapsed_time.Minutes, elapsed_time.Seconds);
         }
 
         if (elapsed_time.TotalMinutes >= 1)
         {
-            return string.Format(time_minutes2, elapsed_time.Minutes, elapsed_time.Seconds);
+            return string.Format(time_minutes_units, elapsed_time.Minutes, elapsed_time.Seconds);
         }
 
-        return string.Format(time_seconds2, elapsed_time.Seconds);
+        return string.Format(time_seconds_units, elapsed_time.Seconds);
     }
 
     public static string convert_coins(double n)
