@@ -159,7 +159,7 @@ public class RuneModel : ItemModel
 
         public virtual void build_tip(GenericTooltip tip)
         {
-                uses_tip.set_value((float)controller.get_uses());
+                uses_tip.set_value(controller.get_uses());
                 activetime_tip.set_value(controller.get_activetime());
                 equiptime_tip.set_value(controller.get_equiptime());
         }

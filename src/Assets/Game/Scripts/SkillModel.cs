@@ -162,7 +162,7 @@ public class SkillModel : ItemModel
                 }
                 if (has_ability) {
                         if (unlock_ability.is_special_cost()) {
-                                return Mathf.Pow(5, (float)GM.data.abilities.ability_cost_multiplier) * cost;
+                                return Mathf.Pow(5, GM.data.abilities.ability_cost_multiplier) * cost;
                         }
                 }
                 if (target_potential != null) {

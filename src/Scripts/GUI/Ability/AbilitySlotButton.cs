@@ -49,7 +49,7 @@ public class AbilitySlotButton : MonoBehaviour, IAbilitySlot {
                 icon.set_icon(ab.get_icon(), ab.model.get_border_padding());
                 border.set_icon(slot_sprite);
             } else {
-                icon.set_icon((Sprite)null);
+                icon.set_icon(null);
                 border.set_icon(empty_slot_sprite);
             }
             update_lock();

@@ -61,7 +61,7 @@ public class ActiveAbilityIcon : CustomBehaviour, IAbilitySlot {
         hide_cooldown();
 
         ability = null;
-        icon.set_icon((Sprite)null);
+        icon.set_icon(null);
         border.set_icon(empty_border);
         light_icon.gameObject.SetActive(false);
         hotkey.gameObject.SetActive(false);
